@@ -9,7 +9,6 @@ using Facebook.Unity;
 using TELRINIA.UI.Prefaps;
 using Syrevia;
 using TELRINIA.Utility;
-using KW.Entities;
 
 public class LoadData : MonoBehaviour {
 	enum State{
@@ -233,5 +232,6 @@ public class LoadData : MonoBehaviour {
 		}
 		objLoading.SetActive (false);
 		yield return StartCoroutine (initHUD ("hudcanvas"));
+		UnityEngine.SceneManagement.SceneManager.LoadScene ("Login");
 	}
 }

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Syrevia
+{
+    public class InviteManager : MonoBehaviour
+    {
+        public GameObject panel;
+
+        public void Show()
+        {
+            panel.SetActive(true);
+        }
+
+        public void Close()
+        {
+            panel.SetActive(false);
+        }
+    }
+}
