@@ -110,7 +110,7 @@ public partial class Server : IDisposable
         timers.Add(new Timer(_ => { lock (Gate) action(); }, null, period, period));
     }
 
-    public void Record(string where, string what, string body) => received.Add(new Hit(where, what, body));
+    private void Record(string where, string what, string body) => received.Add(new Hit(where, what, body));
 
     public static object Ok(object data) => new { messages = new string[0], data };
     public static object Fail(string message) => new { messages = new[] { message }, data = (object)null };

@@ -36,8 +36,12 @@ public class Session
     // Ends the session as the server does: "kick", "idle" or another reason, then closes the socket.
     public void Drop(string reason)
     {
-        Write(new JsonObject { ["t"] = "lost", ["reason"] = reason });
-        client.Close();
+        lock (Server.Gate)
+        {
+            Write(new JsonObject { ["t"] = "lost", ["reason"] = reason });
+            Account = null;
+            client.Close();
+        }
     }
 
     internal void Write(JsonObject message)
@@ -117,7 +121,7 @@ public partial class Server
 
     private void StopSmartFox()
     {
-        sfsListener.Stop();
+        sfsListener?.Stop();
         sessions.ForEach(s => s.Close());
     }
 

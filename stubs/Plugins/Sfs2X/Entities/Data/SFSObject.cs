@@ -1,12 +1,12 @@
 // Stand-in for SmartFoxServer 2X's SFSObject: typed values that keep their type across the wire ({"key":["int",5]}).
-// The game server stand-in compiles this same file into its own namespace (GAME_SERVER) for the other end of the wire.
+// The game server stand-in compiles this same file into its namespace GameServer.Data (GAME_SERVER) for its end of the wire.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
 #if GAME_SERVER
-namespace GameServer
+namespace GameServer.Data
 #else
 namespace Sfs2X.Entities.Data
 #endif
