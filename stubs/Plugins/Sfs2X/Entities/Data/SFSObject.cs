@@ -14,6 +14,7 @@ namespace Sfs2X.Entities.Data
     public interface ISFSObject
     {
         bool ContainsKey(string key);
+        string[] GetKeys();
         void PutBool(string key, bool value);
         void PutInt(string key, int value);
         void PutLong(string key, long value);
@@ -46,6 +47,7 @@ namespace Sfs2X.Entities.Data
         }
 
         public bool ContainsKey(string key) => values.ContainsKey(key);
+        public string[] GetKeys() => values.Keys.ToArray();
         public void PutBool(string key, bool value) => values[key] = value;
         public void PutInt(string key, int value) => values[key] = value;
         public void PutLong(string key, long value) => values[key] = value;
