@@ -8,7 +8,7 @@ public class PreLoader : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-
+        group = GetComponent<CanvasGroup>();
     }
 	
 	// Update is called once per frame
