@@ -235,7 +235,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         }
 
         static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
@@ -387,6 +387,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Time.Reset();
             Input.Reset();
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             UI.Graphic.RebuildDirty();
             exceptions.Clear();
         }

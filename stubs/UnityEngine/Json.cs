@@ -42,13 +42,13 @@ namespace UnityEngine
         static IEnumerable<FieldInfo> Fields(Type t)
         {
             IEnumerable<FieldInfo> own = t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(f => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
+                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
             return t.BaseType == null || t.BaseType == typeof(object) || t.BaseType == typeof(ValueType) ? own : Fields(t.BaseType).Concat(own);
         }
 
         static bool IsList(Type t) { return t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
         static Type ElementType(Type t) { return t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0]; }
-        static bool IsComposite(Type t) { return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(IEnumerable).IsAssignableFrom(t); }
+        static bool IsComposite(Type t) { return t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(IEnumerable).IsAssignableFrom(t); }
 
         static JsonObject WriteObject(object v, Type t, int depth)
         {

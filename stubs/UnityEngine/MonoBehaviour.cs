@@ -45,7 +45,7 @@ namespace UnityEngine
         object waitingOn;
         double until;
         int frame;
-        Coroutine child;
+        Coroutine child, waiter;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -70,12 +70,16 @@ namespace UnityEngine
             if (!more)
             {
                 Stop();
+                if (waiter != null && !waiter.done && waiter.waitingOn == this)
+                    waiter.Advance();
                 return;
             }
             waitingOn = routine.Current;
             child = null;
             if (waitingOn is IEnumerator nested && !(waitingOn is CustomYieldInstruction))
                 waitingOn = child = owner.StartCoroutine(nested);
+            if (waitingOn is Coroutine c)
+                c.waiter = this;
             else if (waitingOn is WaitForSeconds w)
                 until = Time.time + w.seconds;
         }
