@@ -12,6 +12,7 @@ namespace Example
             HUDCanvas hud = root.AddComponent<HUDCanvas>();
             hud.Avatar = Player(root, "Avatar");
             hud.avataGame = Player(root, "avataGame");
+            BuildPlayerParts(root, hud);
             BuildLobby(root, hud);
             BuildMiniSlot(root, hud);
             BuildProfile(root, hud);
@@ -27,6 +28,7 @@ namespace Example
             RegisterProfilePrefabs();
         }
 
+        static partial void BuildPlayerParts(GameObject root, HUDCanvas hud);
         static partial void BuildLobby(GameObject root, HUDCanvas hud);
         static partial void BuildMiniSlot(GameObject root, HUDCanvas hud);
         static partial void BuildProfile(GameObject root, HUDCanvas hud);

@@ -201,6 +201,7 @@ namespace UnityEngine
                     DestroyNow(g);
             sceneName = name;
             Build<Object>(() => { build(); return null; }, true);
+            SceneManagement.SceneManager.RaiseSceneLoaded(name);
         }
 
         internal static T Build<T>(Func<T> builder, bool wake) where T : Object

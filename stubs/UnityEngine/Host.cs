@@ -13,6 +13,7 @@ namespace UnityEngine
 
         public static List<Exception> Exceptions { get { return Engine.exceptions; } }
         public static string SceneName { get { return Engine.sceneName; } }
+        public static IEnumerable<GameObject> Objects { get { return Engine.SceneObjects(); } }
 
         public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; }
         public static void RegisterResource(string path, Func<Object> build) { Resources.registry.Register(path, build); }

@@ -217,6 +217,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = t * t * (3f - 2f * t); return from + (to - from) * t; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }

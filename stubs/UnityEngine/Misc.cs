@@ -151,8 +151,14 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void RaiseSceneLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
+
         public static Scene GetActiveScene() { return new Scene { name = Engine.sceneName }; }
 
         public static void LoadScene(string sceneName) { Engine.endOfFrame.Add(() => Engine.LoadSceneNow(sceneName)); }
@@ -185,12 +191,5 @@ namespace UnityEngine.SceneManagement
                 }
             }
         }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms.GameCenter
-{
-    public class GameCenterPlatform
-    {
     }
 }

@@ -32,6 +32,7 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get; private set; }
+        public float downloadProgress { get { return isDone ? 1f : 0f; } }
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public bool isNetworkError { get; private set; }
