@@ -2,7 +2,6 @@ using Facebook.MiniJSON;
 using Syrevia;
 using Syrevia.Game;
 using TELRINIA.Entities;
-using TELRINIA.UI.Login;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using Sfs2X;
@@ -886,6 +885,8 @@ namespace TELRINIA.UI.Game
                         Debug.Log(www.downloadHandler.text);
                         if (svcResult.messages.Count > 0)
                             return;
+                        StaticData.user.gameLoginCode = svcResult.data.gameLoginCode;
+                        SendLoginRequest();
                     }
                     else
                     {
