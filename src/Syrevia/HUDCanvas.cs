@@ -52,7 +52,7 @@ namespace Syrevia
 
         public void LoadAvataIcon()
         {
-            IconAvatar.sprite = Avatar.GetComponentInChildren<BasePlayer>().imgAvatar.sprite;
+            IconAvatar.sprite = Avatar.GetComponentInChildren<BasePlayer>(true).imgAvatar.sprite;
         }
 
         public void ShowPlayerCash()
