@@ -78,6 +78,13 @@ namespace Tests
 
         protected static void Click(string name) => Find<Button>(name).onClick.Invoke();
 
+        protected static void Leave()
+        {
+            Click("btnLogout");
+            Click("btnRight");
+            Until(() => Host.SceneName == "Login");
+        }
+
         protected Account AccountOf(UserInfo user)
         {
             lock (Server.Gate) return Server.Accounts.First(a => a.UserId == user.userId);
@@ -140,9 +147,8 @@ namespace Tests
             UserInfo user = Enter(before: u => u.gameLoginCode = "sai-ma");
             Entered();
             Assert.Contains(Server.Received, h => h.What == "user/request-glc" && h.Body.Contains(user.userId));
-            Click("btnLogout");
-            Click("btnRight");
-            Until(() => Host.SceneName == "Login" && !InLobby(user));
+            Leave();
+            Until(() => !InLobby(user));
 
             SmartFox other = new SmartFox();
             bool otherIn = false;
