@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GameServer;
@@ -14,16 +15,36 @@ namespace Tests
     {
         protected readonly Server Server;
 
+        static readonly Dictionary<FieldInfo, object> initialStatics = typeof(StaticData).Assembly.GetTypes()
+            .Where(t => !t.Name.Contains('<') && !t.IsGenericTypeDefinition)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .ToDictionary(f => f, f => f.GetValue(null));
+
+        static object Fresh(object value)
+        {
+            if (value == null || value is string || value.GetType().IsValueType)
+            {
+                return value;
+            }
+            if (value is Array array)
+            {
+                Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    copy.SetValue(Fresh(array.GetValue(i)), i);
+                }
+                return copy;
+            }
+            return Activator.CreateInstance(value.GetType());
+        }
+
         protected GameTest()
         {
             Host.Reset();
-            foreach (Type type in typeof(StaticData).Assembly.GetTypes().Where(t => !t.Name.Contains('<') && !t.IsGenericTypeDefinition))
+            foreach (KeyValuePair<FieldInfo, object> field in initialStatics)
             {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                {
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                }
-                type.TypeInitializer?.Invoke(null, null);
+                field.Key.SetValue(null, Fresh(field.Value));
             }
             Server = new Server(0, 0, 0).Start();
             Config.URL_MAIN_API = "http://127.0.0.1:" + Server.MainPort + "/";
@@ -41,7 +62,7 @@ namespace Tests
 
         protected static void Until(Func<bool> condition, double seconds = 15)
         {
-            Assert.True(Host.RunUntil(condition, seconds), "timed out; exceptions: " + string.Join(" | ", Host.Exceptions));
+            Assert.True(Host.RunUntil(condition, seconds), "timed out; exceptions: " + string.Join(" | ", Host.Exceptions.Select(e => e.ToString())));
         }
 
         protected static GameObject Find(string name)
