@@ -1,5 +1,6 @@
 using Syrevia;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -43,12 +44,26 @@ namespace Example
             GameObject go = Ui.Obj(parent, name);
             BasePlayer player = go.AddComponent<BasePlayer>();
             GameObject avatar = Ui.Obj(go, "AvatarHolder");
-            Ui.Obj(go, "Invite");
-            player.imgAvatar = Ui.Add<UnityEngine.UI.Image>(avatar, "imgAvatar");
-            player.txtDisplayName = Ui.Text(go, "txtDisplayName");
-            player.textRunner = player.txtDisplayName.gameObject.AddComponent<TextRunner>();
+            player.imgAvatar = Ui.Add<Image>(avatar, "imgAvatar");
+            player.imgAvatar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(player, "UserInfo_OnClick");
+            Ui.Button(go, "Invite", player, "Invite_OnClick").gameObject.SetActive(false);
+            GameObject nameMask = Ui.Obj(go, "NameMask");
+            player.txtDisplayName = Ui.Text(nameMask, "txtDisplayName");
+            player.textRunner = nameMask.AddComponent<TextRunner>();
             player.textRunner.txtContent = player.txtDisplayName;
-            player.textRunner.viewPort = go.GetComponent<RectTransform>();
+            player.textRunner.viewPort = nameMask.GetComponent<RectTransform>();
+            player.txtCash = Ui.Text(go, "txtCash", "0");
+            player.txtLevel = Ui.Text(go, "txtLevel");
+            player.imgCurrency = Ui.Add<Image>(go, "imgCurrency");
+            player.imgVip = Ui.Add<Image>(go, "imgVip");
+            player.StarHolder = Ui.Obj(go, "StarHolder");
+            for (int i = 0; i < 5; i++)
+            {
+                Ui.Add<Image>(Ui.Add<Image>(player.StarHolder, "Star" + (i + 1)).gameObject, "Fill").fillAmount = 0;
+            }
+            player.imgSelfMessage = Ui.Add<Image>(go, "imgSelfMessage");
+            Ui.Text(player.imgSelfMessage.gameObject, "Text");
+            player.imgSelfMessage.gameObject.SetActive(false);
             return go;
         }
     }

@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using GameServer;
+using Scripts.Network;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using Syrevia;
+using TELRINIA.Utility;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // The player widget (Syrevia.BasePlayer) as the HUD's avatar is built, in a scene holding the HUD.
+    public class PlayerTests : GameTest
+    {
+        private readonly BasePlayer player;
+
+        public PlayerTests()
+        {
+            Host.RegisterScene("Hud", () => Example.Hud.Build());
+            Host.LoadScene("Hud");
+            player = HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>();
+        }
+
+        private GameObject AvatarHolder => player.transform.GetChild(0).gameObject;
+        private GameObject Invite => player.transform.GetChild(1).gameObject;
+
+        private static float[] Stars(BasePlayer p) =>
+            p.StarHolder.transform.Cast<Transform>().Select(star => star.GetChild(0).GetComponent<Image>().fillAmount).ToArray();
+
+        private static Sprite Art(string path) => Resources.Load<Sprite>(path);
+
+        private void CashShows(BasePlayer p, double cash) => Until(() => p.txtCash.text == Commons.GetFriendlyNumber(cash));
+
+        // A guest login on the Main API (through Commons.PostData), then the server's account is set up as the test needs.
+        private string Guest(string deviceId, string displayName, Action<Account> setUp, out string loginCode)
+        {
+            string time = DateTime.UtcNow.Ticks.ToString(), answer = null;
+            string json = JsonSerializer.Serialize(new { deviceId, displayName, phoneNumber = "", time });
+            player.StartCoroutine(Commons.PostData("user/login-guest", json, Util.CalculateMD5Hash(displayName + time + Config.SECRET_KEY),
+                www => answer = www.downloadHandler.text));
+            Until(() => answer != null);
+            JsonElement data = JsonDocument.Parse(answer).RootElement.GetProperty("data");
+            string userId = data.GetProperty("userId").GetString();
+            loginCode = data.GetProperty("gameLoginCode").GetString();
+            lock (Server.Gate)
+            {
+                setUp(Server.Accounts.Single(a => a.UserId == userId));
+            }
+            return userId;
+        }
+
+        // A SmartFox user logged in to the InitZone with the guest's login code.
+        private SmartFox LogIn(string deviceId, string displayName, Action<Account> setUp)
+        {
+            string userId = Guest(deviceId, displayName, setUp, out string code);
+            SmartFox sfs = new SmartFox();
+            sfs.AddEventListener(SFSEvent.CONNECTION, e =>
+            {
+                ISFSObject login = SFSObject.NewInstance();
+                login.PutUtfString(Params.LOGIN_CODE, code);
+                sfs.Send(new LoginRequest(userId, string.Empty, Config.SFS_INIT_ZONE, login));
+            });
+            sfs.Connect(new ConfigData { Host = "127.0.0.1", Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
+            Until(() =>
+            {
+                sfs.ProcessEvents();
+                return sfs.MySelf != null;
+            });
+            return sfs;
+        }
+
+        [Fact]
+        public void ShowsAPlayerFromValuesFromASmartFoxUserAndFromAnotherPlayer()
+        {
+            player.SetPlayerInfo("7", "teo", "Tèo Em Đẹp Trai Nhất Xóm Chợ", 5000, "res://02", 2, 1, 3, true);
+            CashShows(player, 5000);
+            Assert.Equal("Tèo Em Đẹp Trai Nhất Xóm Chợ", player.txtDisplayName.text);
+            Assert.True(player.txtDisplayName.rectTransform.anchoredPosition.x < 0, "a long name scrolls");
+            Assert.Equal("avatar_02", player.imgAvatar.sprite.name);
+            Assert.Same(Art("Sprites/IconVip/icon_Vip_female/1"), player.imgVip.sprite);
+            Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, Stars(player));
+            Assert.NotNull(AvatarHolder.transform.Find("readyState"));
+
+            SmartFox sfs = LogIn("device-1", "Tèo", a => { a.CashS = 4200; a.Avatar = "res://04"; a.Sex = 1; a.Vip = 2; a.Star = 1.5; });
+            player.CurrencyCode = "KMS";
+            player.SetPlayerInfo(sfs.MySelf, false);
+            CashShows(player, 4200);
+            Assert.Equal(sfs.MySelf.Name, player.UserID);
+            Assert.Equal("Tèo", player.txtDisplayName.text);
+            Assert.Equal(0f, player.txtDisplayName.rectTransform.anchoredPosition.x);
+            Assert.Equal("avatar_04", player.imgAvatar.sprite.name);
+            Assert.Same(Art("Sprites/IconVip/icon_Vip_male/2"), player.imgVip.sprite);
+            Assert.Same(Art("Sprites/Coins/Silling"), player.imgCurrency.sprite);
+            Assert.Equal(new[] { 1f, 0.5f, 0f, 0f, 0f }, Stars(player));
+            Until(() => AvatarHolder.transform.Find("readyState") == null);
+
+            BasePlayer seat = HUDCanvas.Instance.avataGame.GetComponent<BasePlayer>();
+            seat.SetPlayerInfo(player);
+            CashShows(seat, 4200);
+            Assert.Equal(new[] { player.UserID, "Tèo", "avatar_04" }, new[] { seat.UserID, seat.txtDisplayName.text, seat.imgAvatar.sprite.name });
+            Assert.Same(player.imgVip.sprite, seat.imgVip.sprite);
+            Assert.Equal(Stars(player), Stars(seat));
+        }
+
+        [Fact]
+        public void CashCountsUpFromTheOldValueToTheNewOne()
+        {
+            player.UserCash = 1000;
+            CashShows(player, 1000);
+            List<double> shown = new List<double>();
+            player.UserCash = 91000;
+            Until(() =>
+            {
+                shown.Add(double.Parse(player.txtCash.text.Replace(",", "")));
+                return shown.Last() == 91000;
+            });
+            Assert.Contains(shown, cash => cash > 1000 && cash < 91000);
+            Assert.Equal(shown.OrderBy(cash => cash), shown);
+        }
+
+        [Fact]
+        public void AvatarComesFromItsNameOrIsDownloadedWhileStillCurrent()
+        {
+            foreach (string avatar in new[] { "res://05", "5", "avatar_05" })
+            {
+                player.UserAvatar = string.Empty;
+                Assert.Null(player.imgAvatar.sprite);
+                player.UserAvatar = avatar;
+                Assert.Equal("avatar_05", player.imgAvatar.sprite.name);
+            }
+
+            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", "Tí", a => { }, out _);
+            player.UserAvatar = url;
+            Until(() => player.imgAvatar.sprite.name != "avatar_05");
+            Assert.Equal(new[] { 2, 2 }, new[] { player.imgAvatar.sprite.texture.width, player.imgAvatar.sprite.texture.height });
+
+            player.UserAvatar = url;
+            player.UserAvatar = "res://03";
+            Until(() => Server.Received.Count(hit => hit.What == "user/avatar") == 2);
+            Host.Run(0.5);
+            Assert.Equal("avatar_03", player.imgAvatar.sprite.name);
+        }
+
+        [Fact]
+        public void VipIconFollowsLevelAndSexStarsFillWholeAndPartly()
+        {
+            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 0, 4.25, true);
+            Assert.Same(Art("Sprites/Background/1pixel"), player.imgVip.sprite);
+            Assert.Equal(new[] { 1f, 1f, 1f, 1f, 0.25f }, Stars(player));
+            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 2, 3, 0.5, true);
+            Assert.Same(Art("Sprites/IconVip/icon_Vip_female/3"), player.imgVip.sprite);
+            Assert.Equal(new[] { 0.5f, 0f, 0f, 0f, 0f }, Stars(player));
+            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 3, 5, true);
+            Assert.Same(Art("Sprites/IconVip/icon_Vip_male/3"), player.imgVip.sprite);
+            Assert.Equal(new[] { 1f, 1f, 1f, 1f, 1f }, Stars(player));
+            player.CurrencyCode = "RUB";
+            Assert.Same(Art("Sprites/Coins/Krao"), player.imgCurrency.sprite);
+        }
+
+        [Fact]
+        public void ReadyStateAddsTheMarkOnceAndDimsTheAvatarWhenNotReady()
+        {
+            player.IsReady = true;
+            player.IsReady = true;
+            Assert.Single(AvatarHolder.transform.Cast<Transform>(), child => child.name == "readyState");
+            Assert.Equal(1f, player.imgAvatar.color.a);
+            player.IsReady = false;
+            Assert.Equal(0.5f, player.imgAvatar.color.a);
+            Until(() => AvatarHolder.transform.Find("readyState") == null);
+        }
+
+        [Fact]
+        public void ComingFadesTheAvatarInAndLeavingClearsTheSeatForTheInvite()
+        {
+            player.SetPlayerInfo("7", "teo", "Tèo", 3000, "res://02", 1, 2, 2, true);
+            player.SetActive(true);
+            Assert.True(AvatarHolder.activeSelf && !Invite.activeSelf);
+            Assert.True(player.imgAvatar.color.a < 0.2f);
+            Until(() => player.imgAvatar.color.a == 1f);
+
+            player.Leave();
+            Assert.Equal(new[] { "", "", "" }, new[] { player.UserID, player.UserName, player.txtDisplayName.text });
+            Assert.Null(player.imgAvatar.sprite);
+            Assert.Same(Art("Sprites/Background/1pixel"), player.imgVip.sprite);
+            Assert.Equal(new float[5], Stars(player));
+            Assert.True(AvatarHolder.activeSelf);
+            Until(() => !AvatarHolder.activeSelf && Invite.activeSelf);
+            Assert.Equal(0f, player.imgAvatar.color.a);
+            CashShows(player, 0);
+
+            player.SetActive(true);
+            Assert.True(AvatarHolder.activeSelf && !Invite.activeSelf);
+            Until(() => player.imgAvatar.color.a == 0.5f);
+        }
+
+        [Fact]
+        public void AffectsShowTheStyledBubbleForFourSecondsAndFloatTheCash()
+        {
+            Image bubble = player.imgSelfMessage;
+            Text text = bubble.GetComponentInChildren<Text>(true);
+            var styles = new[]
+            {
+                (PlayerAffectType.NOTHING, false, "SilverFont", (string)null), (PlayerAffectType.WIN, true, "GoldenFont", "phao_hoa"),
+                (PlayerAffectType.LOSE, true, "SilverFont", "may_mua"), (PlayerAffectType.EARN_CASH, true, "GoldenFont", "nang")
+            };
+            foreach ((PlayerAffectType type, bool framed, string font, string sprite) in styles)
+            {
+                player.ShowAffect("Chúc mừng " + type, type);
+                Assert.True(bubble.gameObject.activeSelf);
+                Assert.Equal(("Chúc mừng " + type, framed, font), (text.text, bubble.enabled, text.font.name));
+                Assert.Equal(sprite, framed ? bubble.sprite.name : null);
+            }
+            Host.Run(3.5);
+            Assert.True(bubble.gameObject.activeSelf);
+            Until(() => !bubble.gameObject.activeSelf, 1.5);
+
+            Transform messages = Find("MessageManager").transform;
+            player.ShowCashAffect(1500);
+            player.ShowCashAffect(-700);
+            Text[] floating = messages.GetComponentsInChildren<Text>();
+            Assert.Equal(new[] { "+1,500", "-700" }, floating.Select(t => t.text));
+            float start = floating[0].transform.localPosition.y;
+            Until(() => floating[0].transform.localPosition.y == start + 45);
+            Until(() => messages.childCount == 0, 4);
+        }
+
+        [Fact]
+        public void ClicksOpenTheUserInfoWithTheOwnerFlagAndTheInvite()
+        {
+            GetUserInfoInGame info = Find<GetUserInfoInGame>("UserInfoInGame");
+            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 0, 0, true);
+            foreach (bool owner in new[] { false, true })
+            {
+                ConnectionManager.Connection = LogIn("device-" + owner, "Tèo", a => a.Owner = owner);
+                player.imgAvatar.GetComponent<Button>().onClick.Invoke();
+                Assert.True(info.panel.activeSelf);
+                Assert.Equal(("teo", "7", owner), (info.txtUserName.text, info.txtUserId.text, info.btnKick.activeSelf));
+                info.Close();
+            }
+
+            InviteManager invite = Find<InviteManager>("InviteManager");
+            Assert.False(invite.panel.activeSelf);
+            Invite.GetComponent<Button>().onClick.Invoke();
+            Assert.True(invite.panel.activeSelf);
+        }
+    }
+}
