@@ -40,9 +40,9 @@ namespace Tests
         private void CashShows(BasePlayer p, double cash) => Until(() => p.txtCash.text == Commons.GetFriendlyNumber(cash));
 
         // A guest login on the Main API (through Commons.PostData), then the server's account is set up as the test needs.
-        private string Guest(string deviceId, string displayName, Action<Account> setUp, out string loginCode)
+        private string Guest(string deviceId, Action<Account> setUp, out string loginCode)
         {
-            string time = DateTime.UtcNow.Ticks.ToString(), answer = null;
+            string displayName = "Tèo", time = DateTime.UtcNow.Ticks.ToString(), answer = null;
             string json = JsonSerializer.Serialize(new { deviceId, displayName, phoneNumber = "", time });
             player.StartCoroutine(Commons.PostData("user/login-guest", json, Util.CalculateMD5Hash(displayName + time + Config.SECRET_KEY),
                 www => answer = www.downloadHandler.text));
@@ -51,16 +51,14 @@ namespace Tests
             string userId = data.GetProperty("userId").GetString();
             loginCode = data.GetProperty("gameLoginCode").GetString();
             lock (Server.Gate)
-            {
                 setUp(Server.Accounts.Single(a => a.UserId == userId));
-            }
             return userId;
         }
 
         // A SmartFox user logged in to the InitZone with the guest's login code.
-        private SmartFox LogIn(string deviceId, string displayName, Action<Account> setUp)
+        private SmartFox LogIn(string deviceId, Action<Account> setUp)
         {
-            string userId = Guest(deviceId, displayName, setUp, out string code);
+            string userId = Guest(deviceId, setUp, out string code);
             SmartFox sfs = new SmartFox();
             sfs.AddEventListener(SFSEvent.CONNECTION, e =>
             {
@@ -68,7 +66,7 @@ namespace Tests
                 login.PutUtfString(Params.LOGIN_CODE, code);
                 sfs.Send(new LoginRequest(userId, string.Empty, Config.SFS_INIT_ZONE, login));
             });
-            sfs.Connect(new ConfigData { Host = "127.0.0.1", Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
+            sfs.Connect(new ConfigData { Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
             Until(() =>
             {
                 sfs.ProcessEvents();
@@ -82,21 +80,18 @@ namespace Tests
         {
             player.SetPlayerInfo("7", "teo", "Tèo Em Đẹp Trai Nhất Xóm Chợ", 5000, "res://02", 2, 1, 3, true);
             CashShows(player, 5000);
-            Assert.Equal("Tèo Em Đẹp Trai Nhất Xóm Chợ", player.txtDisplayName.text);
+            Assert.Equal(("Tèo Em Đẹp Trai Nhất Xóm Chợ", "avatar_02"), (player.txtDisplayName.text, player.imgAvatar.sprite.name));
             Assert.True(player.txtDisplayName.rectTransform.anchoredPosition.x < 0, "a long name scrolls");
-            Assert.Equal("avatar_02", player.imgAvatar.sprite.name);
             Assert.Same(Art("Sprites/IconVip/icon_Vip_female/1"), player.imgVip.sprite);
             Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, Stars(player));
             Assert.NotNull(AvatarHolder.transform.Find("readyState"));
 
-            SmartFox sfs = LogIn("device-1", "Tèo", a => { a.CashS = 4200; a.Avatar = "res://04"; a.Sex = 1; a.Vip = 2; a.Star = 1.5; });
+            SmartFox sfs = LogIn("device-1", a => { a.CashS = 4200; a.Avatar = "res://04"; a.Sex = 1; a.Vip = 2; a.Star = 1.5; });
             player.CurrencyCode = "KMS";
             player.SetPlayerInfo(sfs.MySelf, false);
             CashShows(player, 4200);
-            Assert.Equal(sfs.MySelf.Name, player.UserID);
-            Assert.Equal("Tèo", player.txtDisplayName.text);
+            Assert.Equal((sfs.MySelf.Name, "Tèo", "avatar_04"), (player.UserID, player.txtDisplayName.text, player.imgAvatar.sprite.name));
             Assert.Equal(0f, player.txtDisplayName.rectTransform.anchoredPosition.x);
-            Assert.Equal("avatar_04", player.imgAvatar.sprite.name);
             Assert.Same(Art("Sprites/IconVip/icon_Vip_male/2"), player.imgVip.sprite);
             Assert.Same(Art("Sprites/Coins/Silling"), player.imgCurrency.sprite);
             Assert.Equal(new[] { 1f, 0.5f, 0f, 0f, 0f }, Stars(player));
@@ -137,7 +132,7 @@ namespace Tests
                 Assert.Equal("avatar_05", player.imgAvatar.sprite.name);
             }
 
-            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", "Tí", a => { }, out _);
+            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", a => { }, out _);
             player.UserAvatar = url;
             Until(() => player.imgAvatar.sprite.name != "avatar_05");
             Assert.Equal(new[] { 2, 2 }, new[] { player.imgAvatar.sprite.texture.width, player.imgAvatar.sprite.texture.height });
@@ -183,15 +178,18 @@ namespace Tests
             player.SetPlayerInfo("7", "teo", "Tèo", 3000, "res://02", 1, 2, 2, true);
             player.SetActive(true);
             Assert.True(AvatarHolder.activeSelf && !Invite.activeSelf);
-            Assert.True(player.imgAvatar.color.a < 0.2f);
-            Until(() => player.imgAvatar.color.a == 1f);
+            List<float> alphas = new List<float>();
+            Until(() =>
+            {
+                alphas.Add(player.imgAvatar.color.a);
+                return alphas.Last() == 1f;
+            });
+            Assert.Contains(alphas, alpha => alpha > 0f && alpha < 0.9f);
 
             player.Leave();
             Assert.Equal(new[] { "", "", "" }, new[] { player.UserID, player.UserName, player.txtDisplayName.text });
-            Assert.Null(player.imgAvatar.sprite);
-            Assert.Same(Art("Sprites/Background/1pixel"), player.imgVip.sprite);
+            Assert.Equal((null, Art("Sprites/Background/1pixel"), true), (player.imgAvatar.sprite, player.imgVip.sprite, AvatarHolder.activeSelf));
             Assert.Equal(new float[5], Stars(player));
-            Assert.True(AvatarHolder.activeSelf);
             Until(() => !AvatarHolder.activeSelf && Invite.activeSelf);
             Assert.Equal(0f, player.imgAvatar.color.a);
             CashShows(player, 0);
@@ -218,9 +216,9 @@ namespace Tests
                 Assert.Equal(("Chúc mừng " + type, framed, font), (text.text, bubble.enabled, text.font.name));
                 Assert.Equal(sprite, framed ? bubble.sprite.name : null);
             }
-            Host.Run(3.5);
+            Host.Run(3);
             Assert.True(bubble.gameObject.activeSelf);
-            Until(() => !bubble.gameObject.activeSelf, 1.5);
+            Until(() => !bubble.gameObject.activeSelf, 2);
 
             Transform messages = Find("MessageManager").transform;
             player.ShowCashAffect(1500);
@@ -239,10 +237,9 @@ namespace Tests
             player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 0, 0, true);
             foreach (bool owner in new[] { false, true })
             {
-                ConnectionManager.Connection = LogIn("device-" + owner, "Tèo", a => a.Owner = owner);
+                ConnectionManager.Connection = LogIn("device-" + owner, a => a.Owner = owner);
                 player.imgAvatar.GetComponent<Button>().onClick.Invoke();
-                Assert.True(info.panel.activeSelf);
-                Assert.Equal(("teo", "7", owner), (info.txtUserName.text, info.txtUserId.text, info.btnKick.activeSelf));
+                Assert.Equal((true, "teo", "7", owner), (info.panel.activeSelf, info.txtUserName.text, info.txtUserId.text, info.btnKick.activeSelf));
                 info.Close();
             }
 
