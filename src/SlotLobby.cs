@@ -8,7 +8,6 @@ using TELRINIA;
 using TELRINIA.Entities;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
-using SimpleJSON;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;

@@ -23,7 +23,13 @@ namespace Tests
                 {
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
                 }
-                type.TypeInitializer?.Invoke(null, null);
+                if (type.TypeInitializer != null)
+                {
+                    unsafe
+                    {
+                        ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+                    }
+                }
             }
             Server = new Server(0, 0, 0).Start();
             Config.URL_MAIN_API = "http://127.0.0.1:" + Server.MainPort + "/";
