@@ -1,5 +1,4 @@
-// Stand-in for the game's servers: the Slot zone, lobby of the three slots (rooms Diamond, HoaQua, AiCap): the game's
-// rooms, each room's bets with the player's free spins, and the big-win broadcast.
+// Stand-in for the game's servers: the Slot zone (rooms Diamond, HoaQua, AiCap: bets, free spins) and the big-win broadcast.
 namespace GameServer;
 
 public partial class Account
