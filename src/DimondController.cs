@@ -20,7 +20,6 @@ public class DimondController : MonoBehaviour
     public bool checkQuickSpin;
     public bool isSpinAnimFinish = true;
     public int checkLastSlotAnimStop = -1;
-    public float delaySlotAnim = 0.2f;
 
     private double cashWin;
 
@@ -53,7 +52,7 @@ public class DimondController : MonoBehaviour
         for (int i = 0; i < listSlotAnim.Length; i++)
         {
             listSlotAnim[i].spin = true;
-            yield return new WaitForSeconds(delaySlotAnim);
+            yield return new WaitForSeconds(0.2f);
         }
     }
 
