@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Facebook.MiniJSON;
 using Syrevia;
 using TELRINIA.UI.Prefaps;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;

@@ -1,8 +1,6 @@
 // Replacement for DOTween (DG.Tweening): eased tweens stepped each frame by a hidden runner, with completion callbacks.
 using System;
 using System.Collections.Generic;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -89,10 +87,10 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             Vector3 start = target.localPosition;
-            return TweenRunner.Run(new TweenerCore<Vector3, Vector3, VectorOptions>
+            return TweenRunner.Run(new Tweener
             {
                 target = target,
                 duration = duration,
@@ -118,19 +116,5 @@ namespace DG.Tweening
             t.onComplete = action;
             return t;
         }
-    }
-}
-
-namespace DG.Tweening.Core
-{
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-    {
-    }
-}
-
-namespace DG.Tweening.Plugins.Options
-{
-    public struct VectorOptions
-    {
     }
 }
