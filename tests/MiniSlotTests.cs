@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using GameServer;
+using Scripts.Network;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using Syrevia;
+using TELRINIA.Entities;
+using TELRINIA.Utility;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // Stands in for the lobby (GamesController): runs the connection's events each frame and takes the cash it pushes.
+    public class LobbyStandIn : MonoBehaviour
+    {
+        public SmartFox sfs;
+
+        void FixedUpdate()
+        {
+            sfs?.ProcessEvents();
+        }
+
+        public void OnResponse(BaseEvent evt)
+        {
+            if ("PLAYER_CHANGE_CASH".Equals(evt.Params["cmd"]))
+            {
+                StaticData.baseUser.balances.RUB = ((ISFSObject)evt.Params["params"]).GetDouble("userCashAffect");
+            }
+        }
+    }
+
+    public abstract class MiniSlotTest : GameTest
+    {
+        protected TrungPhatLoc Game => Find<TrungPhatLoc>("TrungPhatLoc");
+
+        protected Account Player
+        {
+            get { lock (Server.Gate) return Server.Accounts.Single(); }
+        }
+
+        // The HUD as LoadData makes it, from the bundle the server serves.
+        protected void Hud()
+        {
+            byte[] bundle = new HttpClient().GetByteArrayAsync(Config.URL_BUNDLE + "hudcanvas").Result;
+            UnityEngine.Object.Instantiate(AssetBundle.LoadFromMemory(bundle).LoadAsset("HUDCanvas")).name = "HUDCanvas";
+        }
+
+        protected void Open()
+        {
+            LogIn();
+            HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
+            Until(() => Game.txtHu.text == "50000");
+        }
+
+        // Signed in as a guest and logged in to InitZone as the login and lobby do, over the HUD.
+        protected void LogIn()
+        {
+            Hud();
+            LobbyStandIn lobby = new GameObject("Lobby").AddComponent<LobbyStandIn>();
+            JsonLoginNow body = new JsonLoginNow
+            {
+                partnerId = Config.PARTNER, deviceId = SystemInfo.deviceUniqueIdentifier, displayName = "Tester", phoneNumber = "",
+                clientInfo = new ClientInfo(), ski = Config.SKI, time = DateTime.Now.Ticks
+            };
+            string sign = Util.CalculateMD5Hash(body.displayName + body.phoneNumber + body.time + Config.SECRET_KEY);
+            lobby.StartCoroutine(Commons.PostData("user/login-guest", JsonUtility.ToJson(body), sign,
+                www => StaticData.user = JsonUtility.FromJson<SvcUserResult>(www.downloadHandler.text).data));
+            Until(() => StaticData.user.gameLoginCode != null);
+            UserData.SetString("is_login_play_now", "1");
+            SmartFox sfs = lobby.sfs = new SmartFox();
+            sfs.AddEventListener(SFSEvent.CONNECTION, e =>
+            {
+                ISFSObject code = SFSObject.NewInstance();
+                code.PutUtfString(Params.LOGIN_CODE, StaticData.user.gameLoginCode);
+                sfs.Send(new LoginRequest(StaticData.user.userId, "", Config.SFS_INIT_ZONE, code));
+            });
+            sfs.AddEventListener(SFSEvent.LOGIN, e =>
+            {
+                StaticData.baseUser.balances.RUB = sfs.MySelf.GetVariable("UserCash").GetDoubleValue();
+                ConnectionManager.Connection = sfs;
+            });
+            sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, lobby.OnResponse);
+            sfs.Connect(new ConfigData { Host = Config.SFS_DEFAULT_HOST, Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
+            Until(() => ConnectionManager.IsInitialized);
+        }
+
+        protected static void Click(string name)
+        {
+            Find<Button>(name).onClick.Invoke();
+        }
+
+        protected JsonNode[] Sent(string cmd)
+        {
+            return Server.Received.Where(h => h.What == cmd).Select(h => JsonNode.Parse(h.Body)["params"]).ToArray();
+        }
+
+        // The server draws only this symbol, so every chosen line wins.
+        protected void Weights(int symbol)
+        {
+            lock (Server.Gate) Server.MiniSlotWeights = Enumerable.Range(0, 6).Select(i => i == symbol ? 1 : 0).ToArray();
+        }
+
+        protected void Spin(int symbol)
+        {
+            Weights(symbol);
+            Click("btnSpin");
+            Until(() => !Game.isSpinning);
+        }
+    }
+
+    public class MiniSlotTests : MiniSlotTest
+    {
+        [Fact]
+        public void OpenAsksTheStateLabelsTheBetsAndCountsTheJarUp()
+        {
+            LogIn();
+            HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
+            HashSet<string> jar = new HashSet<string>();
+            Until(() =>
+            {
+                jar.Add(Game.txtHu.text);
+                return Game.txtHu.text == "50000";
+            });
+            Assert.True(jar.Count > 2, string.Join(",", jar));
+            Assert.Equal(100, Sent("MINI_SLOT_GET_STATE").Single()["mucCuoc"][1].GetValue<double>());
+            Assert.Equal(new[] { "100", "1K", "10K" }, Find<TrungPhatLocMucCuoc>("MucCuoc").ListText.Select(t => t.text));
+            Click("btnClose");
+            lock (Server.Gate) Server.MiniSlotOpen = false;
+            HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
+            Until(() => DialogText() == "Trúng Phát Lộc đang bảo trì, mời bạn quay lại sau!");
+        }
+
+        [Fact]
+        public void PickingABetLightsItAndAsksItsState()
+        {
+            Open();
+            Click("btnMucCuoc1");
+            TrungPhatLocMucCuoc bets = Find<TrungPhatLocMucCuoc>("MucCuoc");
+            Assert.Equal(new[] { bets.spriteMucCuocOff, bets.spriteMucCuocOn, bets.spriteMucCuocOff }, bets.ListPrice.Select(i => i.sprite));
+            Assert.Equal(1000, Sent("MINI_SLOT_GET_STATE").Last()["mucCuoc"][1].GetValue<double>());
+            Until(() => Game.txtHu.text == "500000");
+        }
+
+        [Fact]
+        public void PickingLinesHandsThemToTheGame()
+        {
+            Open();
+            Click("btnChonDong");
+            Host.Frame();
+            TrungPhatLocChonDong chonDong = Find<TrungPhatLocChonDong>("ChonDongPanel");
+            int[] Lit() => chonDong.list_dong.Where(d => d.GetComponent<Image>().color.a == 1f).Select(d => d.index + 1).ToArray();
+            Assert.Equal(20, Lit().Length);
+            Click("Btn_DongChan");
+            Assert.Equal(Enumerable.Range(1, 10).Select(i => 2 * i), Lit());
+            Click("Btn_DongLe");
+            Assert.Equal(Enumerable.Range(0, 10).Select(i => 2 * i + 1), Lit());
+            Click("Btn_BoChon");
+            Assert.Equal(new[] { 1 }, Lit());
+            Click("Dong5");
+            Click("Dong9");
+            Click("Dong5");
+            Assert.Equal(new[] { 1, 9 }, Lit());
+            Click("Btn_Thoat");
+            Assert.False(chonDong.gameObject.activeSelf);
+            Assert.Equal("2", Game.txtChonDong.text);
+            Click("btnSpin");
+            Assert.Equal("[0,8]", Sent("MINI_SLOT_QUAY").Single()["lines"][1].ToJsonString());
+            Click("btnChonDong");
+            Click("Btn_TatCa");
+            Click("Btn_Thoat");
+            Assert.Equal("20", Game.txtChonDong.text);
+        }
+
+        [Fact]
+        public void SpinShowsTheServersSymbolsLinesWinJackpotCashAndJar()
+        {
+            Open();
+            double cash = Player.Cash;
+            Weights(2);
+            Click("btnSpin");
+            Until(() => Game.lineShow.All(l => l.activeSelf));
+            Assert.All(Game.ListItemResult, c => Assert.Same(Game.SpriteItem[2], c.imgIcon.sprite));
+            Assert.False(Game.EffectJackpot.activeSelf);
+            Until(() => Game.txtCoinRecv.text == "16000");
+            Until(() => !Game.isSpinning);
+            Assert.Equal(cash - 2000 + 16000, StaticData.baseUser.balances.RUB);
+            Until(() => Game.txtHu.text == "50040");
+            Weights(5);
+            Click("btnSpin");
+            Until(() => Game.EffectJackpot.activeSelf);
+            Until(() => Game.txtCoinRecv.text == "50080");
+            Until(() => !Game.isSpinning && Game.txtHu.text == "50000");
+            Assert.Equal(Player.Cash, StaticData.baseUser.balances.RUB);
+        }
+
+        [Fact]
+        public void AutoSpinSpinsUntilStoppedOrCashRunsShort()
+        {
+            Open();
+            Image auto = Find<Image>("btnAutoSpin");
+            Click("btnAutoSpin");
+            Assert.Same(Game.AutoSpriteOn, auto.sprite);
+            Until(() => Sent("MINI_SLOT_QUAY").Length == 2, 20);
+            Click("btnAutoSpin");
+            Assert.Same(Game.AutoSpriteOff, auto.sprite);
+            Host.Run(4);
+            Assert.Equal(2, Sent("MINI_SLOT_QUAY").Length);
+            Click("btnMucCuoc2");
+            Click("btnAutoSpin");
+            Until(() => auto.sprite == Game.AutoSpriteOff);
+            Assert.StartsWith("Số Sao còn lại", DialogText());
+            Assert.Equal(2, Sent("MINI_SLOT_QUAY").Length);
+        }
+
+        [Fact]
+        public void PanelFollowsThePointerWhileHeldAndCloses()
+        {
+            Open();
+            GameObject panel = Game.gameObject;
+            Vector3 moved = panel.transform.position + new Vector3(200, 150, 0);
+            Input.mousePosition = new Vector3(100, 100, 0);
+            Game.OnPointerDown(panel);
+            Input.mousePosition = new Vector3(300, 250, 0);
+            Game.Panel_OnDrag(panel);
+            Assert.Equal(moved, panel.transform.position);
+            Game.Panel_OnEndDrag(panel);
+            Input.mousePosition = Vector3.zero;
+            Game.Panel_OnDrag(panel);
+            Assert.Equal(moved, panel.transform.position);
+            Click("btnClose");
+            Assert.False(HUDCanvas.Instance.objSlotMini.activeSelf);
+            Assert.False(HUDCanvas.Instance.isDisplayMiniGame);
+        }
+
+        [Fact]
+        public void RefusesShortCashCloseWhileSpinningAndClearingTheLastLine()
+        {
+            Open();
+            Click("btnMucCuoc2");
+            Click("btnSpin");
+            Assert.Equal("Số Sao còn lại của bạn không đủ để thực hiện giao dịch, vui lòng nạp thêm!", DialogText());
+            Assert.Empty(Sent("MINI_SLOT_QUAY"));
+            Click("btnMucCuoc0");
+            Click("btnSpin");
+            Click("btnClose");
+            Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf);
+            Click("btnChonDong");
+            Host.Frame();
+            Click("Btn_BoChon");
+            Click("Dong1");
+            Assert.Equal(1f, Find<Image>("Dong1").color.a);
+            Click("Btn_Thoat");
+            Assert.Equal("1", Game.txtChonDong.text);
+        }
+    }
+}
