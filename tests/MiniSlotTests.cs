@@ -146,6 +146,7 @@ namespace Tests
             Click("btnMucCuoc1");
             TrungPhatLocMucCuoc bets = Find<TrungPhatLocMucCuoc>("MucCuoc");
             Assert.Equal(new[] { bets.spriteMucCuocOff, bets.spriteMucCuocOn, bets.spriteMucCuocOff }, bets.ListPrice.Select(i => i.sprite));
+            Until(() => Sent("MINI_SLOT_GET_STATE").Length == 2);
             Assert.Equal(1000, Sent("MINI_SLOT_GET_STATE").Last()["mucCuoc"][1].GetValue<double>());
             Until(() => Game.txtHu.text == "500000");
         }
@@ -173,6 +174,7 @@ namespace Tests
             Assert.False(chonDong.gameObject.activeSelf);
             Assert.Equal("2", Game.txtChonDong.text);
             Click("btnSpin");
+            Until(() => Sent("MINI_SLOT_QUAY").Length == 1);
             Assert.Equal("[0,8]", Sent("MINI_SLOT_QUAY").Single()["lines"][1].ToJsonString());
             Click("btnChonDong");
             Click("Btn_TatCa");
@@ -248,11 +250,12 @@ namespace Tests
             Click("btnMucCuoc2");
             Click("btnSpin");
             Assert.Equal("Số Sao còn lại của bạn không đủ để thực hiện giao dịch, vui lòng nạp thêm!", DialogText());
-            Assert.Empty(Sent("MINI_SLOT_QUAY"));
             Click("btnMucCuoc0");
             Click("btnSpin");
             Click("btnClose");
             Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf);
+            Until(() => Sent("MINI_SLOT_QUAY").Length == 1);
+            Assert.Equal(100, Sent("MINI_SLOT_QUAY").Single()["mucCuoc"][1].GetValue<double>());
             Click("btnChonDong");
             Host.Frame();
             Click("Btn_BoChon");
