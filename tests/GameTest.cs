@@ -8,6 +8,8 @@ using TELRINIA.Utility;
 using UnityEngine;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     // Each test: a fresh engine, fresh script statics, the server stand-in on free ports, the example's scenes.
