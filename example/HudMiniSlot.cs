@@ -25,7 +25,7 @@ namespace Example
             game.btnAutoSpin = Ui.Button(panel, "btnAutoSpin", game, "BtnAuToSpin_OnClick").gameObject;
             game.btnAutoSpin.AddComponent<Image>();
             Ui.Button(panel, "btnSpin", game, "Btn_SpinOnclick");
-            Ui.Button(panel, "btnClose", game, "btnClose_Onclick");
+            Ui.Button(panel, "btnCloseMiniSlot", game, "btnClose_Onclick");
             Ui.Button(panel, "btnChonDong", game, "Btn_ChonDong_OnClick");
             game.lineShow = new GameObject[20];
             game.ListItemResult = new ItemCell[9];

@@ -78,7 +78,7 @@ namespace Example
             payTable.type_3 = Many<Text>(payTable.gameObject, "type_3_", 6);
             payTable.type_4 = Many<Text>(payTable.gameObject, "type_4_", 7);
             payTable.type_5 = Many<Text>(payTable.gameObject, "type_5_", 7);
-            Ui.Button(payTable.gameObject, "btnClose", payTable, "close_Popup");
+            Ui.Button(payTable.gameObject, "btnClosePayTable", payTable, "close_Popup");
             payTable.gameObject.SetActive(false);
             Ui.Button(canvas, "btnPayTable", payTable.gameObject, "SetActive", true);
         }

@@ -41,7 +41,7 @@ namespace Example
             lobby.listAniHu = new Image[3];
             for (int i = 0; i < 4; i++)
             {
-                GameObject bet = Ui.Button(canvas, "btnMucCuoc" + i, lobby, "Click", i).gameObject;
+                GameObject bet = Ui.Button(canvas, "btnCuoc" + i, lobby, "Click", i).gameObject;
                 lobby.listIcon[i] = bet.AddComponent<Image>();
                 lobby.mucCuocTxt[i] = Ui.Text(bet, "mucCuocTxt");
                 lobby.huCuoc[i] = Ui.Text(bet, "huCuoc", i == 0 ? string.Empty : "0");

@@ -133,7 +133,7 @@ namespace Tests
             Assert.True(jar.Count > 2, string.Join(",", jar));
             Assert.Equal(100, Sent("MINI_SLOT_GET_STATE").Single()["mucCuoc"][1].GetValue<double>());
             Assert.Equal(new[] { "100", "1K", "10K" }, Find<TrungPhatLocMucCuoc>("MucCuoc").ListText.Select(t => t.text));
-            Click("btnClose");
+            Click("btnCloseMiniSlot");
             lock (Server.Gate) Server.MiniSlotOpen = false;
             HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
             Until(() => DialogText() == "Trúng Phát Lộc đang bảo trì, mời bạn quay lại sau!");
@@ -238,7 +238,7 @@ namespace Tests
             Input.mousePosition = Vector3.zero;
             Game.Panel_OnDrag(panel);
             Assert.Equal(moved, panel.transform.position);
-            Click("btnClose");
+            Click("btnCloseMiniSlot");
             Assert.False(HUDCanvas.Instance.objSlotMini.activeSelf);
             Assert.False(HUDCanvas.Instance.isDisplayMiniGame);
         }
@@ -252,7 +252,7 @@ namespace Tests
             Assert.Equal("Số Sao còn lại của bạn không đủ để thực hiện giao dịch, vui lòng nạp thêm!", DialogText());
             Click("btnMucCuoc0");
             Click("btnSpin");
-            Click("btnClose");
+            Click("btnCloseMiniSlot");
             Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf);
             Until(() => Sent("MINI_SLOT_QUAY").Length == 1);
             Assert.Equal(100, Sent("MINI_SLOT_QUAY").Single()["mucCuoc"][1].GetValue<double>());

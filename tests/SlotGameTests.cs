@@ -140,7 +140,7 @@ namespace Tests
             Assert.Equal("Đào Vàng", Find<Text>("type_3_1").text);
             Assert.Equal("Đào Vàng x 5", Find<Text>("type_4_1").text);
             Assert.Equal("Mức cược x 8000", Find<Text>("type_5_1").text);
-            Find<Button>("btnClose").onClick.Invoke();
+            Find<Button>("btnClosePayTable").onClick.Invoke();
             Assert.False(Find("PayTable").activeSelf);
         }
     }

@@ -166,9 +166,9 @@ namespace Tests
             SignIn();
             SlotLobby slot = Open("HoaQua");
             Until(() => slot.huCuoc[2].text == "500,000");
-            Find<Button>("btnMucCuoc0").onClick.Invoke();
+            Find<Button>("btnCuoc0").onClick.Invoke();
             Assert.Equal((0.0, 0, 0.0), (StaticData.MUC_CUOC, StaticData.JAR_INDEX, StaticData.JAR_VALUE_ONLOAD));
-            Find<Button>("btnMucCuoc2").onClick.Invoke();
+            Find<Button>("btnCuoc2").onClick.Invoke();
             Assert.Equal((1000.0, 2, 500000.0), (StaticData.MUC_CUOC, StaticData.JAR_INDEX, StaticData.JAR_VALUE_ONLOAD));
             Assert.Equal("HoaQua", AutoFade.GetLevelName());
         }
