@@ -55,12 +55,9 @@ namespace Tests
             Until(() => { lobby.ProcessEvents(); return StaticData.dicTopHu != null; });
         }
 
-        // A jackpot item, as the HUD's list of top jars shows it.
         static TopHuItem Item(int index, string game)
         {
-            TopHuItem item = Object.Instantiate(Resources.Load<GameObject>("Prefaps/TopHuItem"), HUDCanvas.Instance.transform).GetComponent<TopHuItem>();
-            item.SetItemTopHu(Commons.GetRoomName(game), Commons.getJarByKey("100", game), index, Resources.Load<Sprite>("Sprites/TopHu/" + game));
-            return item;
+            return HUDCanvas.Instance.PanelTopHu.GetComponentsInChildren<TopHuItem>().Single(item => item.indexGame == index);
         }
 
         static SlotLobby Open(string game)
@@ -90,9 +87,8 @@ namespace Tests
             item.btnGame.onClick.Invoke();
             Assert.Equal("Bạn cần đăng nhập để chơi game này!", DialogText());
             UserData.SetString("is_login_play_now", "0");
-            HUDCanvas.Instance.objCaoThapMini.SetActive(false);
-            Item(3, "CaoThap").btnGame.onClick.Invoke();
-            Assert.True(HUDCanvas.Instance.objCaoThapMini.activeSelf && HUDCanvas.Instance.isDisplayMiniGame);
+            Item(1, "MiniSlot").btnGame.onClick.Invoke();
+            Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf && HUDCanvas.Instance.isDisplayMiniGame);
 
             StaticData.isSpining = true;
             item.btnGame.onClick.Invoke();

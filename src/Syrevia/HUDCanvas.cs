@@ -20,6 +20,11 @@ namespace Syrevia
         public Image IconAvatar;
         public Text viberGame, txtNotiVongQuay;
         public AudioSource musicGames, musicHoaQua, musicAiCap;
+        public RectTransform PanelTopHu;
+
+        private static readonly string[] TOP_HU_GAMES = { "MiniSlot", "HoaQua", "Diamond", "AiCap" };
+        private static readonly int[] TOP_HU_INDEX = { 1, 5, 6, 7 };
+        private readonly System.Collections.Generic.List<TopHuItem> topHuItems = new System.Collections.Generic.List<TopHuItem>();
 
         public float posAdsX;
         public int notiNumberVongQuay;
@@ -70,6 +75,22 @@ namespace Syrevia
         {
             iconNewVongQuay.SetActive(notiNumberVongQuay > 0);
             txtNotiVongQuay.text = notiNumberVongQuay.ToString();
+        }
+
+        public void LoadTopHu()
+        {
+            for (int i = 0; i < TOP_HU_GAMES.Length; i++)
+            {
+                double jar = Commons.getJarByKey("100", TOP_HU_GAMES[i]);
+                if (i < topHuItems.Count)
+                {
+                    topHuItems[i].SetMoney(jar);
+                    continue;
+                }
+                TopHuItem item = Instantiate(Resources.Load<GameObject>("Prefaps/TopHuItem"), PanelTopHu).GetComponent<TopHuItem>();
+                item.SetItemTopHu(Commons.GetRoomName(TOP_HU_GAMES[i]), jar, TOP_HU_INDEX[i], Resources.Load<Sprite>("Sprites/TopHu/" + TOP_HU_GAMES[i]));
+                topHuItems.Add(item);
+            }
         }
 
         public void showMiniGame(GameObject miniGame)

@@ -41,6 +41,8 @@ namespace Scripts.Network
             foreach (string key in param.GetKeys())
                 jars[key] = param.GetUtfString(key);
             StaticData.dicTopHu = jars;
+            if (Syrevia.HUDCanvas.Instance != null)
+                Syrevia.HUDCanvas.Instance.LoadTopHu();
         }
     }
 }
