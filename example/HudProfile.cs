@@ -53,7 +53,7 @@ namespace Example
             p.txtPhone = Input(p.UpdatePhoneNumber, "txtPhone");
             p.Notify = Ui.Text(p.UpdatePhoneNumber, "Notify");
             p.Notify.gameObject.SetActive(false);
-            Ui.Button(p.UpdatePhoneNumber, "btnUpdate", p, "UpdateOnClick");
+            Ui.Button(p.UpdatePhoneNumber, "btnCapNhat", p, "UpdateOnClick");
             p.GiftCodePanel = Panel(info, "GiftCodePanel", p, "close_GiftCode");
             p.txtGifCode = Input(p.GiftCodePanel, "txtGifCode");
             p.LichSuGiaoDichPanel = Panel(info, "LichSuGiaoDichPanel", null, null);

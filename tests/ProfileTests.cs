@@ -60,6 +60,7 @@ namespace Tests
         public void ProfileShowsThePlayerRecord()
         {
             Account account = SignIn();
+            Open(info.gameObject, () => info.max_win.text == "0 Xu");
             lock (Server.Gate)
             {
                 Server.RecordPlay(account, 1000000, 25000, 3600000);
@@ -132,11 +133,11 @@ namespace Tests
             Open(info.gameObject, () => info.txt_name.text.Length > 0);
             Click(info, "btnUpdate");
             info.txtPhone.text = "091234";
-            info.UpdatePhoneNumber.GetComponentsInChildren<Button>().Single(b => b.name == "btnUpdate").onClick.Invoke();
+            Click(info, "btnCapNhat");
             Assert.True(info.Notify.gameObject.activeSelf);
             Assert.Equal("Vui lòng kiểm tra lại số điện thoại!!", info.Notify.text);
             info.txtPhone.text = "0912345678";
-            info.UpdatePhoneNumber.GetComponentsInChildren<Button>().Single(b => b.name == "btnUpdate").onClick.Invoke();
+            Click(info, "btnCapNhat");
             Until(() => DialogText() == "Cập nhật số điện thoại thành công!!!");
             Assert.False(info.gameObject.activeSelf);
             Open(info.gameObject, () => info.txt_phone.text == "0912345678");

@@ -106,7 +106,8 @@ public partial class Server
         {
             return Status("InvalidPoints", "Điểm VIP trao đổi không hợp lệ");
         }
-        double rate = VipLevels.TakeWhile(l => a.VipPoints >= l.RequiredPoints).Select(l => l.CashPerPoint).DefaultIfEmpty(VipBaseRate).Last();
+        int level = VipLevelOf(a);
+        double rate = level == 0 ? VipBaseRate : VipLevels[level - 1].CashPerPoint;
         a.VipPoints -= points;
         a.Cash += points * rate;
         a.Vip = VipLevelOf(a);
