@@ -12,7 +12,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+        internal static HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         Task<HttpResponseMessage> task;
         byte[] body;
