@@ -185,15 +185,15 @@ public partial class Server : IDisposable
             status = 404;
         }
         byte[] bytes = result as byte[] ?? Encoding.UTF8.GetBytes(result as string ?? JsonSerializer.Serialize(result, jsonOptions));
-        context.Response.StatusCode = status;
-        context.Response.ContentType = result is byte[] ? "application/octet-stream" : result is string ? "text/plain; charset=utf-8" : "application/json; charset=utf-8";
-        context.Response.ContentLength64 = bytes.Length;
         try
         {
+            context.Response.StatusCode = status;
+            context.Response.ContentType = result is byte[] ? "application/octet-stream" : result is string ? "text/plain; charset=utf-8" : "application/json; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes);
             context.Response.Close();
         }
-        catch (Exception e) when (e is HttpListenerException || e is IOException)
+        catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
         {
         }
     }
