@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using Facebook.Unity;
 using GameServer;
 using TELRINIA.UI.Prefaps;
@@ -181,9 +182,8 @@ namespace Tests
             Click("btnOkNameFB");
             Assert.Equal("Hãy điền tên hiển thị!", DialogText());
             UntilGames();
-            Hit hit = Assert.Single(Hits("user/login-by-facebook"));
-            Assert.Contains("\"fbSocialId\":\"1234567890\"", hit.Body);
-            Assert.Contains("\"fbAvatar\":\"http://127.0.0.1/lan.png\"", hit.Body);
+            JsonNode post = JsonNode.Parse(Assert.Single(Hits("user/login-by-facebook")).Body);
+            Assert.Equal(("1234567890", "Lan Nguyễn", "http://127.0.0.1/lan.png"), ((string)post["fbSocialId"], (string)post["fbDisplayName"], (string)post["fbAvatar"]));
             Account account;
             lock (Server.Gate)
             {
@@ -193,6 +193,13 @@ namespace Tests
             AssertSignedInAs(account);
             Assert.Equal(("Lan Nguyễn", "http://127.0.0.1/lan.png"), (StaticData.SOCIAL_DISP_NAME, StaticData.URL_AVATAR));
             Assert.True(UserData.GetBool("is_login_fb"));
+            Type("inputNameFB", "Lan Mới");
+            Click("btnOkNameFB");
+            Click("btnCloseNameFB");
+            Assert.False(Find("fbChangeNamePanel").activeSelf);
+            Click("btnFaceBook");
+            Until(() => Hits("user/login-by-facebook").Length == 2);
+            Assert.Equal("Lan Mới", (string)JsonNode.Parse(Hits("user/login-by-facebook")[1].Body)["fbDisplayName"]);
         }
 
         [Fact]
