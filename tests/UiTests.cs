@@ -11,6 +11,7 @@ namespace Tests
         [Fact]
         public void LogoFadesOutThenBackIn()
         {
+            Config.URL_MAIN_API = Config.URL_BLAZE_API;
             Host.LoadScene("Loading");
             CanvasGroup logo = Find<CanvasGroup>("Logo");
             Host.RunUntil(() => Time.time > 0.5f);
