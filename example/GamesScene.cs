@@ -25,13 +25,6 @@ namespace Example
                 Ui.Button(canvas, "btnNhanThuong", games, "btnDoiThuong_Onclick");
             });
         }
-
-        public static Sprite Art(string name)
-        {
-            Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-            sprite.name = name;
-            return sprite;
-        }
     }
 
     public static partial class Hud
@@ -78,8 +71,8 @@ namespace Example
             banner.txtTitle = Ui.Text(hud.BtnAds, "txtTitle");
             hud.BtnAds.AddComponent<Button>().onClick.AddPersistentListener(banner, "Event_Onclick");
             hud.dot = Ui.Add<Image>(ads, "dot").gameObject;
-            hud.dot1 = Scenes.Art("dot1");
-            hud.dot2 = Scenes.Art("dot2");
+            hud.dot1 = Resources.Load<Sprite>("Sprites/dot1");
+            hud.dot2 = Resources.Load<Sprite>("Sprites/dot2");
 
             hud.PanelReadNews = Ui.Obj(root, "PanelReadNews");
             hud.PanelNewsList = Ui.Add<ContentSizeFitter>(hud.PanelReadNews, "PanelNewsList").GetComponent<RectTransform>();

@@ -382,6 +382,8 @@ namespace UnityEngine
             doomed.Clear();
             scenes.Clear();
             sceneName = "";
+            Networking.UnityWebRequest.client.Dispose();
+            Networking.UnityWebRequest.client = new System.Net.Http.HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
             built = null;
             Resources.Reset();
             AssetBundle.Reset();

@@ -2,6 +2,7 @@ using Facebook.MiniJSON;
 using Syrevia;
 using Syrevia.Game;
 using TELRINIA.Entities;
+using TELRINIA.UI.Login;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using Sfs2X;
