@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using Syrevia;
 using Syrevia.Game;
+using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +19,7 @@ namespace Tests
         public void BroadcastTicker()
         {
             lock (Server.Gate) Server.Broadcasts.Add(new LobbyBroadcast { title = "Chỉ dành cho người chơi khác", target = 2, targetUsers = new[] { "999999" } });
-            Enter();
+            UserInfo user = Enter();
             Entered();
             Until(() => Ticker.Length == 3);
             Assert.Equal(new[] { "Chào mừng Bạn đến với Vua Xèng.", "Giờ vàng 11h-13h và 19h-21h mỗi ngày: hũ nhân đôi!", "Mỗi ngày một lượt quay Vòng Quay May Mắn miễn phí." }, Ticker);
@@ -30,12 +31,8 @@ namespace Tests
             Host.Run(0.3);
             Assert.True(ticker.txtContent.rectTransform.anchoredPosition.x < x);
 
-            GameServer.Data.SFSObject win = GameServer.Data.SFSObject.NewInstance();
-            win.PutUtfString("userName", "Long");
-            win.PutDouble("winCash", 2500000);
-            win.PutUtfString("roomName", "HoaQua");
-            Server.Push("InitZone", "broadCast", win);
-            Until(() => Ticker.Contains("Người chơi Long thắng 2,500,000 tại game Trộm Đào Tiên "));
+            lock (Server.Gate) Server.AnnounceWin(AccountOf(user), 2500000, "HoaQua");
+            Until(() => Ticker.Contains("Người chơi nguoichoi1 thắng 2,500,000 tại game Trộm Đào Tiên "));
         }
 
         [Fact]
