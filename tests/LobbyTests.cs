@@ -166,6 +166,14 @@ namespace Tests
             Click("btnRight");
             Until(() => Host.SceneName == "Login");
             other.Disconnect();
+
+            Enter(guest: true, name: "khach", before: u =>
+            {
+                u.gameLoginCode = "sai-ma";
+                lock (Server.Gate) Server.Accounts.Single(a => a.UserId == u.userId).AccessToken = null;
+            });
+            Entered();
+            Assert.Contains(Server.Received, h => h.What == "user/login-by-device");
         }
 
         [Fact]

@@ -101,7 +101,7 @@ public partial class Server
     {
         if (account == null)
         {
-            return Fail("Phiên đăng nhập không hợp lệ, vui lòng đăng nhập lại");
+            return new Refusal(401, "Phiên đăng nhập không hợp lệ, vui lòng đăng nhập lại");
         }
         account.LoginCode = NewCode();
         account.CodeUsedIn.Clear();

@@ -28,6 +28,9 @@ public class SetupAttribute : Attribute
 
 public record Hit(string Where, string What, string Body);
 
+// A web handler's refusal with an HTTP status other than 200.
+public record Refusal(int Status, string Message);
+
 public class WebRequest
 {
     public Api Api;
@@ -178,6 +181,11 @@ public partial class Server : IDisposable
                 result = Fail(e.Message);
                 status = 500;
             }
+        }
+        if (result is Refusal refusal)
+        {
+            result = Fail(refusal.Message);
+            status = refusal.Status;
         }
         if (result == null)
         {
