@@ -18,32 +18,32 @@ public partial class Server
     private void AddAvatarRoutes()
     {
         Route(Api.Main, "user/avatar", r =>
-            Accounts.FirstOrDefault(a => a.UserId == r.Query.GetValueOrDefault("userId")) is Account a ? AvatarPng(a.UserId, 2) : null);
+            Accounts.FirstOrDefault(a => a.UserId == r.Query.GetValueOrDefault("userId")) is Account a ? Png(a.UserId, 2, 2) : null);
         foreach (string zone in Settings.Zones)
         {
             OnZoneLogin(zone, (s, data) => s.Variables.PutBool("Owner", s.Account.Owner));
         }
     }
 
-    // A size x size RGB PNG whose pixels take their colours from the MD5 of the user id.
-    private static byte[] AvatarPng(string userId, int size)
+    // A width x height RGB PNG whose pixels take their colours from the MD5 of the key (a user id, an event id).
+    private static byte[] Png(string key, int width, int height)
     {
-        byte[] colours = MD5.HashData(Encoding.UTF8.GetBytes(userId));
+        byte[] colours = MD5.HashData(Encoding.UTF8.GetBytes(key));
         MemoryStream pixels = new();
         using (ZLibStream zlib = new(pixels, CompressionLevel.Optimal, true))
         {
-            for (int y = 0; y < size; y++)
+            for (int y = 0; y < height; y++)
             {
                 zlib.WriteByte(0);
-                for (int x = 0; x < size; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    zlib.Write(colours, (y * size + x) * 3 % (colours.Length - 2), 3);
+                    zlib.Write(colours, (y * width + x) * 3 % (colours.Length - 2), 3);
                 }
             }
         }
         byte[] header = new byte[13];
-        BinaryPrimitives.WriteInt32BigEndian(header, size);
-        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), size);
+        BinaryPrimitives.WriteInt32BigEndian(header, width);
+        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
         header[8] = 8;
         header[9] = 2;
         MemoryStream png = new();

@@ -1,9 +1,5 @@
 // Stand-in for the game's servers: the lobby of zone InitZone (login data: games, player, broadcasts, news, events,
 // jackpot events; user variables, server time, lucky wheel state, cash changes, the Tai Xiu round clock) and event art.
-using System.Buffers.Binary;
-using System.IO.Compression;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json;
 
 namespace GameServer;
@@ -113,7 +109,7 @@ public partial class Server
             o.PutInt("soLuotQuay", s.Account.LuckySpins);
             s.Send("VQMM_GET_STATE", o);
         });
-        Route(Api.Main, "images/event", r => Events.Any(e => e.id == r.Query.GetValueOrDefault("id")) ? Png(290, 120, r.Query["id"]) : null);
+        Route(Api.Main, "images/event", r => Events.Any(e => e.id == r.Query.GetValueOrDefault("id")) ? Png(r.Query["id"], 290, 120) : null);
         Every(TimeSpan.FromSeconds(1), TaiXiuTick);
     }
 
@@ -173,53 +169,5 @@ public partial class Server
             result.PutInt("SCORE", TaiXiuScore);
             Push("InitZone", "GLOBAL_MESSAGE", result);
         }
-    }
-
-    // A PNG of one colour taken from the key: the event's banner.
-    private static byte[] Png(int width, int height, string key)
-    {
-        byte[] colour = MD5.HashData(Encoding.UTF8.GetBytes(key));
-        byte[] raw = new byte[height * (width * 3 + 1)];
-        for (int i = 0; i < raw.Length; i++)
-        {
-            int x = i % (width * 3 + 1);
-            raw[i] = x == 0 ? (byte)0 : colour[(x - 1) % 3];
-        }
-        MemoryStream packed = new MemoryStream();
-        using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
-        {
-            z.Write(raw);
-        }
-        MemoryStream png = new MemoryStream();
-        png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-        byte[] header = new byte[13];
-        BinaryPrimitives.WriteInt32BigEndian(header, width);
-        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
-        header[8] = 8;
-        header[9] = 2;
-        Chunk(png, "IHDR", header);
-        Chunk(png, "IDAT", packed.ToArray());
-        Chunk(png, "IEND", new byte[0]);
-        return png.ToArray();
-    }
-
-    private static void Chunk(Stream png, string type, byte[] data)
-    {
-        byte[] body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-        uint crc = 0xFFFFFFFF;
-        foreach (byte b in body)
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++)
-            {
-                crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
-            }
-        }
-        byte[] number = new byte[4];
-        BinaryPrimitives.WriteInt32BigEndian(number, data.Length);
-        png.Write(number);
-        png.Write(body);
-        BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
-        png.Write(number);
     }
 }
