@@ -1,17 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using GameServer;
-using Scripts.Network;
-using Sfs2X;
-using Sfs2X.Core;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using Syrevia;
-using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,39 +10,13 @@ using Xunit;
 
 namespace Tests
 {
-    // Stands in for the lobby (GamesController): runs the connection's events each frame and takes the cash it pushes.
-    public class LobbyStandIn : MonoBehaviour
-    {
-        public SmartFox sfs;
-
-        void FixedUpdate()
-        {
-            sfs?.ProcessEvents();
-        }
-
-        public void OnResponse(BaseEvent evt)
-        {
-            if ("PLAYER_CHANGE_CASH".Equals(evt.Params["cmd"]))
-            {
-                StaticData.baseUser.balances.RUB = ((ISFSObject)evt.Params["params"]).GetDouble("userCashAffect");
-            }
-        }
-    }
-
-    public abstract class MiniSlotTest : GameTest
+    public abstract class MiniSlotTest : LobbyTest
     {
         protected TrungPhatLoc Game => Find<TrungPhatLoc>("TrungPhatLoc");
 
         protected Account Player
         {
             get { lock (Server.Gate) return Server.Accounts.Single(); }
-        }
-
-        // The HUD as LoadData makes it, from the bundle the server serves.
-        protected void Hud()
-        {
-            byte[] bundle = new HttpClient().GetByteArrayAsync(Config.URL_BUNDLE + "hudcanvas").Result;
-            UnityEngine.Object.Instantiate(AssetBundle.LoadFromMemory(bundle).LoadAsset("HUDCanvas")).name = "HUDCanvas";
         }
 
         protected void Open()
@@ -61,41 +26,11 @@ namespace Tests
             Until(() => Game.txtHu.text == "50000");
         }
 
-        // Signed in as a guest and logged in to InitZone as the login and lobby do, over the HUD.
+        // Signed in, in the lobby.
         protected void LogIn()
         {
-            Hud();
-            LobbyStandIn lobby = new GameObject("Lobby").AddComponent<LobbyStandIn>();
-            JsonLoginNow body = new JsonLoginNow
-            {
-                partnerId = Config.PARTNER, deviceId = SystemInfo.deviceUniqueIdentifier, displayName = "Tester", phoneNumber = "",
-                clientInfo = new ClientInfo(), ski = Config.SKI, time = DateTime.Now.Ticks
-            };
-            string sign = Util.CalculateMD5Hash(body.displayName + body.phoneNumber + body.time + Config.SECRET_KEY);
-            lobby.StartCoroutine(Commons.PostData("user/login-guest", JsonUtility.ToJson(body), sign,
-                www => StaticData.user = JsonUtility.FromJson<SvcUserResult>(www.downloadHandler.text).data));
-            Until(() => StaticData.user.gameLoginCode != null);
-            UserData.SetString("is_login_play_now", "1");
-            SmartFox sfs = lobby.sfs = new SmartFox();
-            sfs.AddEventListener(SFSEvent.CONNECTION, e =>
-            {
-                ISFSObject code = SFSObject.NewInstance();
-                code.PutUtfString(Params.LOGIN_CODE, StaticData.user.gameLoginCode);
-                sfs.Send(new LoginRequest(StaticData.user.userId, "", Config.SFS_INIT_ZONE, code));
-            });
-            sfs.AddEventListener(SFSEvent.LOGIN, e =>
-            {
-                StaticData.baseUser.balances.RUB = sfs.MySelf.GetVariable("UserCash").GetDoubleValue();
-                ConnectionManager.Connection = sfs;
-            });
-            sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, lobby.OnResponse);
-            sfs.Connect(new ConfigData { Host = Config.SFS_DEFAULT_HOST, Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
-            Until(() => ConnectionManager.IsInitialized);
-        }
-
-        protected static void Click(string name)
-        {
-            Find<Button>(name).onClick.Invoke();
+            Enter(name: "tester01");
+            Entered();
         }
 
         protected JsonNode[] Sent(string cmd)

@@ -1,16 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using GameServer;
 using Scripts.Network;
-using Sfs2X;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using Syrevia;
-using TELRINIA.Entities;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;
@@ -20,39 +13,26 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    public class SlotLobbyTests : GameTest
+    public class SlotLobbyTests : LobbyTest
     {
         static readonly string[] SlotGames = { "HoaQua", "Diamond", "AiCap" };
         Account account;
 
-        // Signed in (registered with a password), the HUD up and the lobby's InitZone connection holding the jars, as the lobby leaves them.
+        // Signed in with a password, in the lobby, the HUD's jackpot items up.
         void SignIn()
         {
-            UserInfoPost post = new UserInfoPost { username = "slot" + Environment.TickCount64, password = Util.CalculateMD5Hash("matkhau"), partnerId = Config.PARTNER, clientInfo = new ClientInfo(), ski = Config.SKI, time = DateTime.Now.Ticks };
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Config.URL_MAIN_API + "user/register") { Content = new StringContent(JsonUtility.ToJson(post), Encoding.UTF8, "application/json") };
-            request.Headers.Add("checksum", Util.CalculateMD5Hash(post.username + post.password + post.time + Config.SECRET_KEY));
-            StaticData.user = JsonUtility.FromJson<SvcUserResult>(new HttpClient().Send(request).Content.ReadAsStringAsync().Result).data;
-            UserData.SetString("uname", post.username);
-            UserData.SetString("password", "matkhau");
-            UserData.SetString("is_login_play_now", "0");
-            lock (Server.Gate)
+            Enter(name: "slotplayer", before: user =>
             {
-                account = Server.Accounts.Single(a => a.UserId == StaticData.user.userId);
-                account.Cash = 123456;
-            }
-            StaticData.baseUser = new BaseUserInfo { userId = account.UserId, displayName = account.DisplayName, avatarUri = account.Avatar };
-            StaticData.baseUser.balances.RUB = account.Cash;
-            Object.DontDestroyOnLoad(Object.Instantiate(AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes("hudcanvas\nHUDCanvas")).LoadAsset("HUDCanvas")));
-            HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>().DisplayName = account.DisplayName;
-            HUDCanvas.Instance.IconAvatar.sprite = Resources.Load<Sprite>("Sprites/avatar/avatar_01");
-            SmartFox lobby = new SmartFox();
-            lobby.Connect(new ConfigData { Host = StaticData.user.gameHost, Port = int.Parse(StaticData.user.gamePort), Zone = "InitZone" });
-            Until(() => lobby.IsConnected);
-            ConnectionManager.Connection = lobby;
-            ISFSObject code = SFSObject.NewInstance();
-            code.PutUtfString(Params.LOGIN_CODE, StaticData.user.gameLoginCode);
-            lobby.Send(new LoginRequest(StaticData.user.userId, string.Empty, "InitZone", code));
-            Until(() => { lobby.ProcessEvents(); return StaticData.dicTopHu != null; });
+                lock (Server.Gate)
+                {
+                    account = AccountOf(user);
+                    account.Cash = 123456;
+                }
+            });
+            UserData.SetString("uname", "slotplayer");
+            UserData.SetString("password", "matkhau");
+            Entered();
+            Until(() => HUDCanvas.Instance.PanelTopHu.childCount == 4);
         }
 
         static TopHuItem Item(int index, string game)
@@ -125,15 +105,14 @@ namespace Tests
         public void JarsCountUpAndJackpotEventsMarkBets()
         {
             SignIn();
-            StaticData.jackpotEvent = new[] { new JackpotEventInfo { roomName = "AiCap", betCoin = 1000, value = 3 } };
-            StaticData.checkJackpotEvent[2][1] = 3;
+            Until(() => StaticData.checkJackpotEvent[2][2] == 3);
             lock (Server.Gate)
             {
                 Server.Jars[("AiCap", 10000)] = 6543210;
             }
             SlotLobby slot = Open("AiCap");
-            Assert.Equal(new[] { false, true, false }, slot.listAniHu.Select(i => i.gameObject.activeSelf));
-            Assert.Equal("hu_x3", slot.listAniHu[1].sprite.name);
+            Assert.Equal(new[] { false, false, true }, slot.listAniHu.Select(i => i.gameObject.activeSelf));
+            Assert.Equal("hu_x3", slot.listAniHu[2].sprite.name);
             HashSet<string> shown = new HashSet<string>();
             Until(() => shown.Add(slot.huCuoc[3].text) && slot.huCuoc[3].text == "6,543,210" && slot.huCuoc[1].text == "50,000");
             Assert.Contains(shown, s => s != "0" && s != "6,543,210");
@@ -152,7 +131,7 @@ namespace Tests
             Until(() => Object.FindObjectOfType<NotificationShow>()?.gameObject.activeSelf == true);
             NotificationShow notification = Object.FindObjectOfType<NotificationShow>();
             Assert.Equal(message, notification.txtMessage.text);
-            Assert.Equal(message, StaticData.BroadCastListItem.Single().message);
+            Assert.Contains(StaticData.BroadCastListItem, item => item.message == message);
             Until(() => !notification.gameObject.activeSelf, 5);
         }
 

@@ -41,7 +41,7 @@ namespace Tests
         [Fact]
         public void ListsNothingTheTaiXiuFormAndReportsUnreachable()
         {
-            Hud();
+            Boot("Login");
             GameObject panel = Find("TopUser");
             panel.SetActive(true);
             Until(() => Server.Received.Any(h => h.Where == "Blaze"));
