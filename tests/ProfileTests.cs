@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using GameServer;
 using Syrevia;
 using TELRINIA.UI.Prefaps;
@@ -11,37 +10,27 @@ using Xunit;
 
 namespace Tests
 {
-    public class ProfileTests : GameTest
+    public class ProfileTests : LobbyTest
     {
         private PlayerInfoController info;
         private VIPController vip;
 
-        // A registered player signed in over the web API, with the HUD made as LoadData makes it.
+        // A registered player in the lobby, the two panels in its HUD.
         private Account SignIn(double vipPoints = 0)
         {
-            AssetBundle bundle = AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes("hudcanvas\nHUDCanvas"));
-            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(bundle.LoadAsset("HUDCanvas"));
-            hud.name = "HUDCanvas";
-            UnityEngine.Object.DontDestroyOnLoad(hud);
-            info = hud.GetComponentInChildren<PlayerInfoController>(true);
-            vip = hud.GetComponentInChildren<VIPController>(true);
-            TELRINIA.Entities.UserInfoPost user = new TELRINIA.Entities.UserInfoPost
+            Account account = null;
+            Enter(name: "vuaxeng88", before: user =>
             {
-                username = "vuaxeng88", password = Util.CalculateMD5Hash("matkhau1"), partnerId = Config.PARTNER, clientInfo = new ClientInfo(),
-                ski = Config.SKI, time = DateTime.Now.Ticks
-            };
-            string sign = Util.CalculateMD5Hash(user.username + user.password + user.time + Config.SECRET_KEY);
-            bool registered = false;
-            HUDCanvas.Instance.StartCoroutine(Commons.PostData("user/register", JsonUtility.ToJson(user), sign, www => registered = true));
-            Until(() => registered);
-            HUDCanvas.Instance.StartCoroutine(Commons.SignIn(user.username, user.password, result => StaticData.user = result.data));
-            Until(() => StaticData.user.accessToken != null);
-            lock (Server.Gate)
-            {
-                Account account = Server.Accounts.Single(a => a.UserId == StaticData.user.userId);
-                account.VipPoints = vipPoints;
-                return account;
-            }
+                lock (Server.Gate)
+                {
+                    account = AccountOf(user);
+                    account.VipPoints = vipPoints;
+                }
+            });
+            Entered();
+            info = HUDCanvas.Instance.GetComponentInChildren<PlayerInfoController>(true);
+            vip = HUDCanvas.Instance.GetComponentInChildren<VIPController>(true);
+            return account;
         }
 
         private void Open(GameObject panel, Func<bool> loaded)
@@ -88,8 +77,8 @@ namespace Tests
             Click(info, "btnChangePass");
             (string old, string fresh, string retype, string dialog)[] tries =
             {
-                ("matkhau1", "", "", "Vui lòng kiểm tra lại thông tin!!!"),
-                ("matkhau1", "matkhau2", "matkhau3", "Mật khẩu xác nhận không chính xác!!!"),
+                ("matkhau", "", "", "Vui lòng kiểm tra lại thông tin!!!"),
+                ("matkhau", "matkhau2", "matkhau3", "Mật khẩu xác nhận không chính xác!!!"),
                 ("sai", "matkhau2", "matkhau2", "Mật khẩu không chính xác.Vui lòng kiểm tra lại!!!")
             };
             foreach (var t in tries)
@@ -102,7 +91,7 @@ namespace Tests
             }
             lock (Server.Gate)
             {
-                Assert.Equal(Util.CalculateMD5Hash("matkhau1"), Server.Accounts.Single().PasswordMd5);
+                Assert.Equal(Util.CalculateMD5Hash("matkhau"), Server.Accounts.Single().PasswordMd5);
             }
         }
 
@@ -115,7 +104,7 @@ namespace Tests
             Click(info, "btnChangePass");
             Assert.True(info.ChangePassPanel.activeSelf);
             Assert.Equal("", info.txtOldPass.text);
-            (info.txtOldPass.text, info.txtNewPass.text, info.txtRetypePass.text) = ("matkhau1", "matkhau2", "matkhau2");
+            (info.txtOldPass.text, info.txtNewPass.text, info.txtRetypePass.text) = ("matkhau", "matkhau2", "matkhau2");
             Click(info, "btnChangPass");
             Until(() => DialogText() == "Đổi mật khẩu thành công!!!");
             Assert.Equal(new[] { "", "", "" }, new[] { info.txtOldPass.text, info.txtNewPass.text, info.txtRetypePass.text });

@@ -63,6 +63,10 @@ public partial class Server
         return o;
     }
 
+    // Time between two spins of a session counts as play, up to this much.
+    private const double MiniSlotIdleMs = 300000;
+    private readonly Dictionary<Session, DateTime> miniSlotLastSpin = new();
+
     private void MiniSlotSpin(Session s, SFSObject p)
     {
         int bet = (int)p.GetDouble("mucCuoc");
@@ -90,6 +94,10 @@ public partial class Server
             Jars[(MiniSlotGame, bet)] = JarSeed(bet);
         }
         a.Cash += win + jackpot - cost;
+        DateTime now = DateTime.UtcNow;
+        double playedMs = miniSlotLastSpin.TryGetValue(s, out DateTime last) ? Math.Min((now - last).TotalMilliseconds, MiniSlotIdleMs) : 0;
+        miniSlotLastSpin[s] = now;
+        RecordPlay(a, cost, win + jackpot, playedMs);
         if (win + jackpot > 0)
         {
             TopWins.Add(new TopWin(MiniSlotGameType, a.DisplayName, cost, MiniSlotRoom, win + jackpot, jackpot > 0, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
