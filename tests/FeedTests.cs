@@ -151,7 +151,7 @@ namespace Tests
             Until(() => taiXiu.txtTai.text == "300,000" && taiXiu.txtXiu.text == "120,000" && taiXiu.txtTime.text == "2");
             Assert.True(taiXiu.panelTaiXiu.activeSelf && !taiXiu.panelHu.activeSelf);
             Until(() => taiXiu.txtTime.text == "Chờ cân cửa...");
-            Assert.Equal("120,000", taiXiu.txtTai.text);
+            Until(() => taiXiu.txtTai.text == "120,000");
             int score;
             lock (Server.Gate) score = Server.TaiXiuScore;
             Until(() => taiXiu.TaiXiuImgShow.gameObject.activeSelf);
