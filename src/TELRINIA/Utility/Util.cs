@@ -28,7 +28,7 @@ namespace TELRINIA.Utility
 
         public static string getPhoneNumber()
         {
-            return UserData.GetString("phone_number");
+            return string.Empty;
         }
 
         public static void JoinRoom(int roomId, string password)
