@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using GameServer;
 using Scripts.Network;
 using Sfs2X;
@@ -10,6 +9,7 @@ using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using Sfs2X.Util;
 using Syrevia;
+using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests
 {
     // The player widget (Syrevia.BasePlayer) as the HUD's avatar is built, in a scene holding the HUD.
-    public class PlayerTests : GameTest
+    public class PlayerTests : LobbyTest
     {
         private readonly BasePlayer player;
 
@@ -39,32 +39,25 @@ namespace Tests
 
         private void CashShows(BasePlayer p, double cash) => Until(() => p.txtCash.text == Commons.GetFriendlyNumber(cash));
 
-        // A guest login on the Main API (through Commons.PostData), then the server's account is set up as the test needs.
-        private string Guest(string deviceId, Action<Account> setUp, out string loginCode)
+        // A guest signed in on the Main API, its server account set up as the test needs.
+        private UserInfo Guest(string name, Action<Account> setUp)
         {
-            string displayName = "Tèo", time = DateTime.UtcNow.Ticks.ToString(), answer = null;
-            string json = JsonSerializer.Serialize(new { deviceId, displayName, phoneNumber = "", time });
-            player.StartCoroutine(Commons.PostData("user/login-guest", json, Util.CalculateMD5Hash(displayName + time + Config.SECRET_KEY),
-                www => answer = www.downloadHandler.text));
-            Until(() => answer != null);
-            JsonElement data = JsonDocument.Parse(answer).RootElement.GetProperty("data");
-            string userId = data.GetProperty("userId").GetString();
-            loginCode = data.GetProperty("gameLoginCode").GetString();
+            UserInfo user = SignIn(true, name);
             lock (Server.Gate)
-                setUp(Server.Accounts.Single(a => a.UserId == userId));
-            return userId;
+                setUp(Server.Accounts.Single(a => a.UserId == user.userId));
+            return user;
         }
 
         // A SmartFox user logged in to the InitZone with the guest's login code.
         private SmartFox LogIn(string deviceId, Action<Account> setUp)
         {
-            string userId = Guest(deviceId, setUp, out string code);
+            UserInfo user = Guest(deviceId, setUp);
             SmartFox sfs = new SmartFox();
             sfs.AddEventListener(SFSEvent.CONNECTION, e =>
             {
                 ISFSObject login = SFSObject.NewInstance();
-                login.PutUtfString(Params.LOGIN_CODE, code);
-                sfs.Send(new LoginRequest(userId, string.Empty, Config.SFS_INIT_ZONE, login));
+                login.PutUtfString(Params.LOGIN_CODE, user.gameLoginCode);
+                sfs.Send(new LoginRequest(user.userId, string.Empty, Config.SFS_INIT_ZONE, login));
             });
             sfs.Connect(new ConfigData { Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
             Until(() =>
@@ -90,7 +83,7 @@ namespace Tests
             player.CurrencyCode = "KMS";
             player.SetPlayerInfo(sfs.MySelf, false);
             CashShows(player, 4200);
-            Assert.Equal((sfs.MySelf.Name, "Tèo", "avatar_04"), (player.UserID, player.txtDisplayName.text, player.imgAvatar.sprite.name));
+            Assert.Equal((sfs.MySelf.Name, "device-1", "avatar_04"), (player.UserID, player.txtDisplayName.text, player.imgAvatar.sprite.name));
             Assert.Equal(0f, player.txtDisplayName.rectTransform.anchoredPosition.x);
             Assert.Same(Art("Sprites/IconVip/icon_Vip_male/2"), player.imgVip.sprite);
             Assert.Same(Art("Sprites/Coins/Silling"), player.imgCurrency.sprite);
@@ -100,7 +93,7 @@ namespace Tests
             BasePlayer seat = HUDCanvas.Instance.avataGame.GetComponent<BasePlayer>();
             seat.SetPlayerInfo(player);
             CashShows(seat, 4200);
-            Assert.Equal(new[] { player.UserID, "Tèo", "avatar_04" }, new[] { seat.UserID, seat.txtDisplayName.text, seat.imgAvatar.sprite.name });
+            Assert.Equal(new[] { player.UserID, "device-1", "avatar_04" }, new[] { seat.UserID, seat.txtDisplayName.text, seat.imgAvatar.sprite.name });
             Assert.Same(player.imgVip.sprite, seat.imgVip.sprite);
             Assert.Equal(Stars(player), Stars(seat));
         }
@@ -132,7 +125,7 @@ namespace Tests
                 Assert.Equal("avatar_05", player.imgAvatar.sprite.name);
             }
 
-            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", a => { }, out _);
+            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", a => { }).userId;
             player.UserAvatar = url;
             Until(() => player.imgAvatar.sprite.name != "avatar_05");
             Assert.Equal(new[] { 2, 2 }, new[] { player.imgAvatar.sprite.texture.width, player.imgAvatar.sprite.texture.height });
