@@ -122,7 +122,6 @@ namespace UnityEngine.Events
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     [Serializable]
@@ -130,8 +129,6 @@ namespace UnityEngine
     {
         public int left { get; set; }
         public int right { get; set; }
-        public int top { get; set; }
-        public int bottom { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -208,7 +205,6 @@ namespace UnityEngine.UI
         public virtual string text { get { return content; } set { content = value ?? ""; SetVerticesDirty(); } }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
         public float preferredWidth { get { return content.Length * fontSize * 0.5f; } }
     }
@@ -216,7 +212,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         Sprite imageSprite, imageOverrideSprite;
         float fill = 1;
@@ -224,15 +219,8 @@ namespace UnityEngine.UI
         public Sprite sprite { get { return imageSprite; } set { imageSprite = value; SetVerticesDirty(); } }
         public Sprite overrideSprite { get { return imageOverrideSprite ?? imageSprite; } set { imageOverrideSprite = value; SetVerticesDirty(); } }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); SetVerticesDirty(); } }
         public bool preserveAspect { get; set; }
-
-        public void SetNativeSize()
-        {
-            if (overrideSprite != null)
-                rectTransform.sizeDelta = overrideSprite.rect.size;
-        }
     }
 
     public class Selectable : MonoBehaviour
@@ -253,7 +241,6 @@ namespace UnityEngine.UI
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
 
         string content = "";
 
@@ -277,97 +264,19 @@ namespace UnityEngine.UI
         public ContentType contentType { get; set; }
         public Text textComponent { get; set; }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-    }
-
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        bool on = true;
-
-        public bool isOn
-        {
-            get { return on; }
-            set
-            {
-                if (on == value)
-                    return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-    }
-
-    public class Slider : Selectable
-    {
-        public class SliderEvent : UnityEvent<float> { }
-
-        float current;
-
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
-        public bool wholeNumbers { get; set; }
-        public float value
-        {
-            get { return current; }
-            set
-            {
-                value = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
-                if (current == value)
-                    return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-    }
-
-    public class ScrollRect : MonoBehaviour
-    {
-        public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition
-        {
-            get { return normalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, normalizedPosition.y); }
-        }
-        public float verticalNormalizedPosition
-        {
-            get { return normalizedPosition.y; }
-            set { normalizedPosition = new Vector2(normalizedPosition.x, value); }
-        }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing { get; set; }
-    }
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
-    }
 
     public class ContentSizeFitter : MonoBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
     }
 
     public struct UIVertex
@@ -386,7 +295,6 @@ namespace UnityEngine.UI
         public int currentIndexCount { get { return indices.Count; } }
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
-        public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
         public void AddVert(UIVertex v) { vertices.Add(v); }
         public void AddVert(Vector3 position, Color32 color, Vector4 uv0) { AddVert(new UIVertex { position = position, color = color, uv0 = uv0 }); }
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.AddRange(new[] { idx0, idx1, idx2 }); }
@@ -396,12 +304,6 @@ namespace UnityEngine.UI
             int start = vertices.Count;
             vertices.AddRange(verts);
             this.indices.AddRange(indices.Select(i => i + start));
-        }
-
-        public void GetUIVertexStream(List<UIVertex> stream)
-        {
-            stream.Clear();
-            stream.AddRange(indices.Select(i => vertices[i]));
         }
 
         public void Clear()
@@ -426,17 +328,5 @@ namespace UnityEngine.UI
             if (graphic != null)
                 graphic.SetVerticesDirty();
         }
-    }
-
-    public class Shadow : BaseMeshEffect
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-
-        public override void ModifyMesh(VertexHelper vh) { }
-    }
-
-    public class Outline : Shadow
-    {
     }
 }
