@@ -8,8 +8,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
     }
@@ -25,7 +23,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
         internal static void NextFrame()
         {
@@ -53,13 +50,11 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
@@ -88,7 +83,6 @@ namespace UnityEngine
     public static class Application
     {
         public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
     public static class GL
@@ -158,8 +152,6 @@ namespace UnityEngine.SceneManagement
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         internal static void RaiseSceneLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
-
-        public static Scene GetActiveScene() { return new Scene { name = Engine.sceneName }; }
 
         public static void LoadScene(string sceneName) { Engine.endOfFrame.Add(() => Engine.LoadSceneNow(sceneName)); }
 
