@@ -103,13 +103,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
-        {
-            AssetBundleCreateRequest request = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
-            Engine.operations.Add(request);
-            return request;
-        }
-
         static string Short(string entry) { return System.IO.Path.GetFileNameWithoutExtension(entry); }
 
         public Object LoadAsset(string name)
@@ -124,30 +117,12 @@ namespace UnityEngine
             return o is GameObject g && typeof(Component).IsAssignableFrom(typeof(T)) ? g.GetComponent<T>() : o as T;
         }
 
-        public string[] GetAllAssetNames() { return entries.Where(e => !e.EndsWith(".unity")).ToArray(); }
         public string[] GetAllScenePaths() { return entries.Where(e => e.EndsWith(".unity")).ToArray(); }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            loaded.Remove(this);
-            destroyed = true;
-        }
 
         internal static void Reset()
         {
             registry.Clear();
             loaded.Clear();
-        }
-    }
-
-    public sealed class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
-
-        internal override void Tick()
-        {
-            progress = 1;
-            isDone = true;
         }
     }
 
@@ -217,13 +192,9 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 }
