@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get { return localEuler; } set { localEuler = value; } }
         public Quaternion localRotation { get { return Quaternion.Euler(localEuler); } set { localEuler = value.eulerAngles; } }
         public Vector3 eulerAngles
         {
@@ -74,8 +73,6 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) { position += translation; }
-        public int GetSiblingIndex() { return parent == null ? Engine.roots.IndexOf(go) : parent.children.IndexOf(this); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetSiblingIndex(int index)
         {
@@ -97,8 +94,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
@@ -112,8 +107,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 parentSize = parent is RectTransform p ? p.rect.size : new Vector2(Screen.width, Screen.height);
-                Vector2 size = sizeDelta + Vector2.Scale(parentSize, anchorMax - anchorMin);
+                Vector2 size = sizeDelta;
                 return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
             }
         }
@@ -154,8 +148,6 @@ namespace UnityEngine
         {
             base.CopyFrom(t);
             RectTransform r = (RectTransform)t;
-            anchorMin = r.anchorMin;
-            anchorMax = r.anchorMax;
             pivot = r.pivot;
             sizeDelta = r.sizeDelta;
         }
