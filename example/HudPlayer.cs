@@ -18,14 +18,14 @@ namespace Example
             info.txtUserName = Ui.Text(info.panel, "txtUserName");
             info.txtUserId = Ui.Text(info.panel, "txtUserId");
             info.btnKick = Ui.Obj(info.panel, "btnKick");
-            Ui.Button(info.panel, "btnClose", info, "Close");
+            Ui.Button(info.panel, "btnClose", info.panel, "SetActive", false);
             info.panel.SetActive(false);
 
             GameObject invite = Ui.Obj(root, "InviteManager");
             invite.tag = "InviteManager";
             InviteManager inviteManager = invite.AddComponent<InviteManager>();
             inviteManager.panel = Ui.Obj(invite, "panel");
-            Ui.Button(inviteManager.panel, "btnClose", inviteManager, "Close");
+            Ui.Button(inviteManager.panel, "btnClose", inviteManager.panel, "SetActive", false);
             inviteManager.panel.SetActive(false);
         }
 

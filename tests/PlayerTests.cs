@@ -233,7 +233,7 @@ namespace Tests
                 ConnectionManager.Connection = LogIn("device-" + owner, a => a.Owner = owner);
                 player.imgAvatar.GetComponent<Button>().onClick.Invoke();
                 Assert.Equal((true, "teo", "7", owner), (info.panel.activeSelf, info.txtUserName.text, info.txtUserId.text, info.btnKick.activeSelf));
-                info.Close();
+                info.panel.transform.Find("btnClose").GetComponent<Button>().onClick.Invoke();
             }
 
             InviteManager invite = Find<InviteManager>("InviteManager");

@@ -17,10 +17,5 @@ namespace Syrevia
             btnKick.SetActive(isOwner);
             panel.SetActive(true);
         }
-
-        public void Close()
-        {
-            panel.SetActive(false);
-        }
     }
 }

@@ -10,10 +10,5 @@ namespace Syrevia
         {
             panel.SetActive(true);
         }
-
-        public void Close()
-        {
-            panel.SetActive(false);
-        }
     }
 }
