@@ -1,14 +1,5 @@
 // Stand-in for the game's servers: the core. One Server holds the Main and Blaze web APIs (HttpListener) and the
 // SmartFox zones (TCP, one JSON object a line; see SmartFoxZones.cs), all state in memory, on 127.0.0.1 only.
-//
-// To add handlers, write your own file with a `partial class Server` and a method marked [Setup]; every [Setup] method
-// runs in the constructor. Inside it:
-//   Route(Api.Main, "user/get-profile", r => Ok(new { userId = r.Query["userId"] }));   // web path, no leading slash
-//   Command("InitZone", "GET_TIME", (s, p) => { var o = SFSObject.NewInstance(); o.PutLong("date_time", 0); s.Send("GET_TIME", o); });
-//   OnZoneLogin("InitZone", (s, data) => data.PutUtfString("JSON_DATA", "{...}"));    // login data and s.Variables
-//   Push("InitZone", "LIST_JACKPOT", o);  s.Send(cmd, o);  s.Drop("kick");  Every(TimeSpan.FromSeconds(1), () => ...);
-// Handlers run one at a time under Gate. A web handler returns an object (sent as JSON), a string (text) or byte[];
-// null answers 404.
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
