@@ -28,6 +28,7 @@ namespace TELRINIA.Utility
 
         public static string getPhoneNumber()
         {
+            // No SIM can be read here: no phone number.
             return string.Empty;
         }
 
