@@ -12,6 +12,7 @@ namespace Example
             GameObject root = new GameObject("HUDCanvas");
             HUDCanvas hud = root.AddComponent<HUDCanvas>();
             hud.Avatar = Player(root, "Avatar");
+            hud.ObjectHideOnPlayNow = hud.Avatar;
             hud.avataGame = Player(root, "avataGame");
             BuildPlayerParts(root, hud);
             BuildLobby(root, hud);

@@ -39,7 +39,10 @@ namespace Syrevia
         public static void Show()
         {
             if (Instance != null)
+            {
                 Instance.gameObject.SetActive(true);
+                Instance.Avatar.SetActive(true);
+            }
         }
 
         public static void Hide()
@@ -62,7 +65,7 @@ namespace Syrevia
 
         public void ShowPlayerCash()
         {
-            Avatar.GetComponentInChildren<BasePlayer>().UserCash = StaticData.baseUser.balances.RUB;
+            Avatar.GetComponentInChildren<BasePlayer>(true).UserCash = StaticData.baseUser.balances.RUB;
             avataGame.GetComponent<BasePlayer>().txtCash.text = Commons.GetFriendlyNumber(StaticData.baseUser.balances.RUB);
         }
 
