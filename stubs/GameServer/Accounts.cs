@@ -34,9 +34,7 @@ public partial class Server
             "Tên đăng nhập hoặc mật khẩu không đúng"));
         Route(Api.Main, "user/login-guest", LoginByDevice);
         Route(Api.Main, "user/login-by-device", LoginByDevice);
-        Route(Api.Main, "user/login-by-facebook", r => Signed(r, "fbSocialId", "time") ?? SignIn(
-            Find(r.Text("fbSocialId"), a => a.FbSocialId, (a, id) => a.FbSocialId = id, r.Text("fbDisplayName"), r.Text("fbAvatar")),
-            "Thiếu tài khoản Facebook"));
+        Route(Api.Main, "user/login-by-facebook", r => Signed(r, "fbSocialId", "time") ?? LoginByFacebook(r));
         Route(Api.Main, "user/request-glc", r => Signed(r, "userId", "zoneName", "clientInfo.buildInfo") ?? RequestLoginCode(
             Accounts.FirstOrDefault(a => a.UserId == r.Text("userId") && a.AccessToken != null)));
     }
@@ -44,6 +42,18 @@ public partial class Server
     private object LoginByDevice(WebRequest r) => Signed(r, "displayName", "phoneNumber", "time") ?? SignIn(
         Find(r.Text("deviceId"), a => a.DeviceId, (a, id) => a.DeviceId = id, r.Text("displayName"), Settings.DefaultAvatar),
         "Thiếu mã thiết bị");
+
+    // The Facebook account, made on first use, under the display name that the client sends each time.
+    private object LoginByFacebook(WebRequest r)
+    {
+        string displayName = r.Text("fbDisplayName");
+        Account account = Find(r.Text("fbSocialId"), a => a.FbSocialId, (a, id) => a.FbSocialId = id, displayName, r.Text("fbAvatar"));
+        if (account != null && displayName.Length > 0)
+        {
+            account.DisplayName = displayName;
+        }
+        return SignIn(account, "Thiếu tài khoản Facebook");
+    }
 
     private object Register(WebRequest r)
     {

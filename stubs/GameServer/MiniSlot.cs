@@ -111,6 +111,10 @@ public partial class Server
         cash.PutDouble("userCashAffect", a.Cash);
         s.SendVariables();
         s.Send("PLAYER_CHANGE_CASH", cash);
+        if (jackpot > 0)
+        {
+            AnnounceWin(a, win + jackpot, MiniSlotGame);
+        }
     }
 
     private int MiniSlotSymbol()

@@ -109,8 +109,8 @@ public partial class Server
         int level = VipLevelOf(a);
         double rate = level == 0 ? VipBaseRate : VipLevels[level - 1].CashPerPoint;
         a.VipPoints -= points;
-        a.Cash += points * rate;
         a.Vip = VipLevelOf(a);
+        ChangeCash(a, points * rate, string.Empty);
         return Status("Ok");
     }
 }
