@@ -3,7 +3,6 @@ using System.Linq;
 using GameServer;
 using Syrevia;
 using Syrevia.Game;
-using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +18,7 @@ namespace Tests
         public void BroadcastTicker()
         {
             lock (Server.Gate) Server.Broadcasts.Add(new LobbyBroadcast { title = "Chỉ dành cho người chơi khác", target = 2, targetUsers = new[] { "999999" } });
-            UserInfo user = Enter();
+            Enter();
             Entered();
             Until(() => Ticker.Length == 3);
             Assert.Equal(new[] { "Chào mừng Bạn đến với Vua Xèng.", "Giờ vàng 11h-13h và 19h-21h mỗi ngày: hũ nhân đôi!", "Mỗi ngày một lượt quay Vòng Quay May Mắn miễn phí." }, Ticker);
@@ -30,9 +29,6 @@ namespace Tests
             float x = ticker.txtContent.rectTransform.anchoredPosition.x;
             Host.Run(0.3);
             Assert.True(ticker.txtContent.rectTransform.anchoredPosition.x < x);
-
-            lock (Server.Gate) Server.AnnounceWin(AccountOf(user), 2500000, "HoaQua");
-            Until(() => Ticker.Contains("Người chơi nguoichoi1 thắng 2,500,000 tại game Trộm Đào Tiên "));
         }
 
         [Fact]
@@ -174,8 +170,11 @@ namespace Tests
             Assert.True(Hud.doiThuongDialog.activeSelf);
 
             Hud.vongQuayDialog.SetActive(false);
-            Leave();
-            Enter();
+            Until(() => Hud.PanelTopHu.childCount == 4);
+            Hud.PanelTopHu.GetComponentsInChildren<TopHuItem>().Single(i => i.indexGame == 6).btnGame.onClick.Invoke();
+            Until(() => SlotLobby.instance != null && SlotLobby.instance.mucCuocTxt[0].text == "Miễn Phí");
+            Click("btnBack");
+            Until(() => Host.SceneName == "Games");
             Entered();
             Until(() => Server.Received.Count(h => h.What == "VQMM_GET_STATE") == 2);
             Host.Run(0.5);

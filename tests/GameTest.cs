@@ -3,9 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GameServer;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -83,10 +89,65 @@ namespace Tests
             return dialog == null ? null : dialog.txtMessage.text;
         }
 
+        // An account on the server, as a registration leaves it.
+        protected Account Seed(string name, string password)
+        {
+            lock (Server.Gate)
+            {
+                Account account = new Account
+                {
+                    UserId = (200001 + Server.Accounts.Count).ToString(), Username = name, PasswordMd5 = Util.CalculateMD5Hash(password),
+                    DisplayName = name, Cash = Server.Settings.StartingCash, Avatar = Server.Settings.DefaultAvatar, PhoneNumber = ""
+                };
+                Server.Accounts.Add(account);
+                return account;
+            }
+        }
+
+        // A SmartFox user logged in to the InitZone: an account on the server, set up as the test needs, with a login code.
+        protected SmartFox LogIn(string name, Action<Account> setUp)
+        {
+            Account account = Seed(name, "matkhau");
+            lock (Server.Gate)
+            {
+                account.LoginCode = name;
+                setUp(account);
+            }
+            SmartFox sfs = new SmartFox();
+            sfs.AddEventListener(SFSEvent.CONNECTION, e =>
+            {
+                ISFSObject login = SFSObject.NewInstance();
+                login.PutUtfString(Params.LOGIN_CODE, account.LoginCode);
+                sfs.Send(new LoginRequest(account.UserId, string.Empty, Config.SFS_INIT_ZONE, login));
+            });
+            sfs.Connect(new ConfigData { Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
+            Until(() =>
+            {
+                sfs.ProcessEvents();
+                return sfs.MySelf != null;
+            });
+            return sfs;
+        }
+
         protected void Boot(string scene = "Login")
         {
             Host.LoadScene("Loading");
             Until(() => Host.SceneName == scene, 30);
         }
+
+        // Boots to the Login scene; quiet: auto login chosen with no remembered name, so Start signs nobody in.
+        protected void OpenLogin(bool quiet = true)
+        {
+            if (quiet)
+            {
+                PlayerPrefs.SetString("auto_login", "1");
+            }
+            Boot();
+            Until(() => StaticData.LAST_SCENE == "Login");
+        }
+
+        protected static void Click(string button) => Find<Button>(button).onClick.Invoke();
+
+        protected static void Type(string field, string text) => Find<InputField>(field).text = text;
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using GameServer;
 using Sfs2X;
 using Sfs2X.Core;
@@ -13,70 +11,45 @@ using Syrevia.Game;
 using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    // The lobby entered as the login screen leaves it: signed in over the web API, the HUD made by the boot, then Games.
+    // The lobby entered from the Login screen as a player does it.
     public abstract class LobbyTest : GameTest
     {
-        private static readonly HttpClient http = new HttpClient();
-
-        protected LobbyTest()
-        {
-            Host.RegisterScene("Login", () => { });
-        }
+        private UserInfo entered;
 
         protected static HUDCanvas Hud => HUDCanvas.Instance;
         protected static GameIcon[] Icons => Find("PanelGameList").transform.Cast<Transform>().Select(t => t.GetComponent<GameIcon>()).ToArray();
 
-        // A guest by device, or a player registered on first use and signed in after.
-        protected static UserInfo SignIn(bool guest, string name)
-        {
-            long time = DateTime.Now.Ticks;
-            ClientInfo info = new ClientInfo();
-            JsonLoginNow device = new JsonLoginNow { partnerId = Config.PARTNER, deviceId = "device-" + name, displayName = name, phoneNumber = "", clientInfo = info, ski = Config.SKI, time = time };
-            UserInfoPost player = new UserInfoPost { username = name, password = Util.CalculateMD5Hash("matkhau"), phoneNumber = "", partnerId = Config.PARTNER, clientInfo = info, ski = Config.SKI, time = time };
-            foreach (string path in guest ? new[] { "user/login-guest" } : new[] { "user/register", "user/login" })
-            {
-                string sign = guest ? name + time : name + player.password + time;
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Config.URL_MAIN_API + path) { Content = new StringContent(guest ? JsonUtility.ToJson(device) : JsonUtility.ToJson(player), Encoding.UTF8, "application/json") };
-                request.Headers.Add("checksum", Util.CalculateMD5Hash(sign + Config.SECRET_KEY));
-                UserInfo data = JsonUtility.FromJson<SvcUserResult>(http.Send(request).Content.ReadAsStringAsync().Result).data;
-                if (!string.IsNullOrEmpty(data.userId))
-                {
-                    return data;
-                }
-            }
-            return null;
-        }
-
-        // As LoginOk leaves it, then the Games scene; the boot first if the HUD is not there yet.
+        // The first time, the boot (quiet: auto login with nobody remembered), then a seeded player's name and password
+        // in the form, or play now for the device's guest; back at Login from the lobby, the screen plays now by itself.
+        // before sees the signed-in user ahead of the Games scene.
         protected UserInfo Enter(bool guest = false, string name = "nguoichoi1", Action<UserInfo> before = null)
         {
             if (HUDCanvas.Instance == null)
             {
-                Boot("Login");
+                OpenLogin();
+                if (guest)
+                {
+                    Click("btnPlayNow");
+                }
+                else
+                {
+                    Seed(name, "matkhau");
+                    Type("txtUserNameLogin", name);
+                    Type("txtPasswordLogin", "matkhau");
+                    Click("btnLogin");
+                }
             }
-            UserInfo user = SignIn(guest, name);
-            StaticData.user = user;
-            user.gameHost = Config.SFS_DEFAULT_HOST;
-            user.gamePort = Config.SFS_DEFAULT_TCP_PORT.ToString();
-            UserData.SetString("auto_login", "0");
-            UserData.SetString("is_login_fb", "0");
-            UserData.SetString("is_login_play_now", guest ? "1" : "0");
-            UserData.SetString("login_to_games", "1");
-            StaticData.LOGIN_TO_GAME = true;
-            HUDCanvas.Hide();
-            before?.Invoke(user);
-            Host.LoadScene("Games");
-            return user;
+            Until(() => StaticData.user != entered && !string.IsNullOrEmpty(StaticData.user.accessToken));
+            before?.Invoke(StaticData.user);
+            Until(() => Host.SceneName == "Games");
+            return entered = StaticData.user;
         }
 
         protected static void Entered() => Until(() => Icons.Length == 4 && StaticData.baseUser.userId == StaticData.user.userId);
-
-        protected static void Click(string name) => Find<Button>(name).onClick.Invoke();
 
         protected static void Leave()
         {
@@ -98,12 +71,12 @@ namespace Tests
         [Fact]
         public void EnterLobby()
         {
-            UserInfo user = Enter(guest: true);
+            Enter(guest: true);
             Entered();
             Assert.Equal(new[] { "Diamond", "HoaQua", "AiCap", "TaiXiu" }, Icons.Select(i => i.Config.name));
             Assert.Equal("diamond-scene", Icons[0].url);
             BasePlayer player = Hud.Avatar.GetComponentInChildren<BasePlayer>();
-            Until(() => player.txtCash.text == "100,000" && player.DisplayName == "nguoichoi1");
+            Until(() => player.txtCash.text == "100,000" && player.DisplayName == SystemInfo.deviceModel);
             Until(() => Host.Objects.Where(o => o.name.StartsWith("ModalLoading")).All(o => !o.activeSelf));
             Assert.True(Hud.objBeforeLogin.activeSelf);
             Assert.Contains(Server.Received, h => h.What == "UPDATE_USER_VAR_FROM_CACHE" && h.Body.Contains("android"));
@@ -116,15 +89,23 @@ namespace Tests
         [Fact]
         public void Logout()
         {
-            UserInfo user = Enter();
+            UserInfo user = Enter(before: u => AccountOf(u).Cash = 250000);
             Entered();
+            BasePlayer player = Hud.Avatar.GetComponent<BasePlayer>();
+            Until(() => player.txtCash.text == "250,000");
             Click("btnLogout");
             Assert.Equal("Bạn muốn đăng xuất tài khoản?", DialogText());
             Click("btnRight");
             Until(() => Host.SceneName == "Login" && !InLobby(user));
-            Assert.Empty(StaticData.user.accessToken);
-            Assert.Equal("1", UserData.GetString("is_login_play_now"));
+            Assert.Empty(user.accessToken);
             Assert.False(Hud.Avatar.activeSelf);
+
+            Enter(guest: true);
+            Entered();
+            Until(() => player.DisplayName == SystemInfo.deviceModel && player.txtCash.text == "100,000");
+            Assert.True(Hud.Avatar.activeSelf);
+            Assert.Equal("1", UserData.GetString("is_login_play_now"));
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
@@ -132,7 +113,7 @@ namespace Tests
         {
             foreach ((string reason, string text) in new[] { ("idle", "không thực hiện thao tác nào"), ("kick", "đăng nhập vào hệ thống trên thiết bị khác"), ("shutdown", "vui lòng thử đăng nhập lại") })
             {
-                UserInfo user = Enter();
+                UserInfo user = Enter(guest: true);
                 Entered();
                 Server.Sessions("InitZone").Single(s => s.Account.UserId == user.userId).Drop(reason);
                 Until(() => DialogText()?.Contains(text) == true);
@@ -152,7 +133,7 @@ namespace Tests
 
             SmartFox other = new SmartFox();
             bool otherIn = false;
-            Enter(before: u =>
+            Enter(guest: true, before: u =>
             {
                 ISFSObject data = SFSObject.NewInstance();
                 data.PutUtfString(Params.LOGIN_CODE, u.gameLoginCode);
@@ -167,25 +148,13 @@ namespace Tests
             Until(() => Host.SceneName == "Login");
             other.Disconnect();
 
-            Enter(guest: true, name: "khach", before: u =>
+            Enter(guest: true, before: u =>
             {
                 u.gameLoginCode = "sai-ma";
                 lock (Server.Gate) Server.Accounts.Single(a => a.UserId == u.userId).AccessToken = null;
             });
             Entered();
             Assert.Contains(Server.Received, h => h.What == "user/login-by-device");
-        }
-
-        [Fact]
-        public void PlayerCashPush()
-        {
-            UserInfo user = Enter();
-            Entered();
-            BasePlayer player = Hud.Avatar.GetComponentInChildren<BasePlayer>();
-            Until(() => player.txtCash.text == "100,000");
-            lock (Server.Gate) Server.ChangeCash(AccountOf(user), 25000, "Bạn được tặng 25,000 Xèng.");
-            Until(() => player.txtCash.text == "125,000" && DialogText() == "Bạn được tặng 25,000 Xèng.");
-            Assert.Equal(125000, StaticData.baseUser.balances.RUB);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
 using GameServer;
+using Syrevia;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;
@@ -12,36 +13,11 @@ namespace Tests
 {
     public class LoginTests : GameTest
     {
-        // Boots to the Login scene; quiet: auto login chosen with no remembered name, so Start signs nobody in.
-        private void OpenLogin(bool quiet = true)
-        {
-            if (quiet)
-            {
-                PlayerPrefs.SetString("auto_login", "1");
-            }
-            Boot();
-            Until(() => StaticData.LAST_SCENE == "Login");
-        }
-
-        private static void Click(string button) => Find<Button>(button).onClick.Invoke();
-
-        private static void Type(string field, string text) => Find<InputField>(field).text = text;
-
         private static string Title() => ModalDialogInstance.Instance.txtTitle.text;
 
         private static void UntilGames() => Until(() => AutoFade.GetLevelName() == "Games");
 
         private Hit[] Hits(string path) => Server.Received.Where(h => h.What == path).ToArray();
-
-        private Account Seed(string name, string password)
-        {
-            Account account = new Account { UserId = "200001", Username = name, PasswordMd5 = Util.CalculateMD5Hash(password), DisplayName = name };
-            lock (Server.Gate)
-            {
-                Server.Accounts.Add(account);
-            }
-            return account;
-        }
 
         private void AssertSignedInAs(Account account)
         {
@@ -200,6 +176,7 @@ namespace Tests
             Click("btnFaceBook");
             Until(() => Hits("user/login-by-facebook").Length == 2);
             Assert.Equal("Lan Mới", (string)JsonNode.Parse(Hits("user/login-by-facebook")[1].Body)["fbDisplayName"]);
+            Until(() => Host.SceneName == "Games" && HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>().DisplayName == "Lan Mới");
         }
 
         [Fact]

@@ -137,6 +137,7 @@ namespace Tests
             Until(() => Game.txtCoinRecv.text == "50080");
             Until(() => !Game.isSpinning && Game.txtHu.text == "50000");
             Assert.Equal(Player.Cash, StaticData.baseUser.balances.RUB);
+            Until(() => StaticData.BroadCastListItem.Any(b => b.message == "Người chơi tester01 thắng 50,080 tại game Trúng Phát Lộc "));
         }
 
         [Fact]

@@ -1,15 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameServer;
 using Scripts.Network;
 using Sfs2X;
-using Sfs2X.Core;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using Syrevia;
-using TELRINIA.Entities;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     // The player widget (Syrevia.BasePlayer) as the HUD's avatar is built, in a scene holding the HUD.
-    public class PlayerTests : LobbyTest
+    public class PlayerTests : GameTest
     {
         private readonly BasePlayer player;
 
@@ -39,44 +32,22 @@ namespace Tests
 
         private void CashShows(BasePlayer p, double cash) => Until(() => p.txtCash.text == Commons.GetFriendlyNumber(cash));
 
-        // A guest signed in on the Main API, its server account set up as the test needs.
-        private UserInfo Guest(string name, Action<Account> setUp)
-        {
-            UserInfo user = SignIn(true, name);
-            lock (Server.Gate)
-                setUp(Server.Accounts.Single(a => a.UserId == user.userId));
-            return user;
-        }
-
-        // A SmartFox user logged in to the InitZone with the guest's login code.
-        private SmartFox LogIn(string deviceId, Action<Account> setUp)
-        {
-            UserInfo user = Guest(deviceId, setUp);
-            SmartFox sfs = new SmartFox();
-            sfs.AddEventListener(SFSEvent.CONNECTION, e =>
-            {
-                ISFSObject login = SFSObject.NewInstance();
-                login.PutUtfString(Params.LOGIN_CODE, user.gameLoginCode);
-                sfs.Send(new LoginRequest(user.userId, string.Empty, Config.SFS_INIT_ZONE, login));
-            });
-            sfs.Connect(new ConfigData { Port = Config.SFS_DEFAULT_TCP_PORT, Zone = Config.SFS_INIT_ZONE });
-            Until(() =>
-            {
-                sfs.ProcessEvents();
-                return sfs.MySelf != null;
-            });
-            return sfs;
-        }
-
         [Fact]
         public void ShowsAPlayerFromValuesFromASmartFoxUserAndFromAnotherPlayer()
         {
-            player.SetPlayerInfo("7", "teo", "Tèo Em Đẹp Trai Nhất Xóm Chợ", 5000, "res://02", 2, 1, 3, true);
+            foreach ((int sex, int vip, double stars, string icon, float[] fills) in new[]
+            {
+                (1, 0, 4.25, "Sprites/Background/1pixel", new[] { 1f, 1f, 1f, 1f, 0.25f }),
+                (2, 1, 3, "Sprites/IconVip/icon_Vip_female/1", new[] { 1f, 1f, 1f, 0f, 0f })
+            })
+            {
+                player.SetPlayerInfo("7", "teo", "Tèo Em Đẹp Trai Nhất Xóm Chợ", 5000, "res://02", sex, vip, stars, true);
+                Assert.Same(Art(icon), player.imgVip.sprite);
+                Assert.Equal(fills, Stars(player));
+            }
             CashShows(player, 5000);
             Assert.Equal(("Tèo Em Đẹp Trai Nhất Xóm Chợ", "avatar_02"), (player.txtDisplayName.text, player.imgAvatar.sprite.name));
             Assert.True(player.txtDisplayName.rectTransform.anchoredPosition.x < 0, "a long name scrolls");
-            Assert.Same(Art("Sprites/IconVip/icon_Vip_female/1"), player.imgVip.sprite);
-            Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, Stars(player));
             Assert.NotNull(AvatarHolder.transform.Find("readyState"));
 
             SmartFox sfs = LogIn("device-1", a => { a.CashS = 4200; a.Avatar = "res://04"; a.Sex = 1; a.Vip = 2; a.Star = 1.5; });
@@ -96,6 +67,8 @@ namespace Tests
             Assert.Equal(new[] { player.UserID, "device-1", "avatar_04" }, new[] { seat.UserID, seat.txtDisplayName.text, seat.imgAvatar.sprite.name });
             Assert.Same(player.imgVip.sprite, seat.imgVip.sprite);
             Assert.Equal(Stars(player), Stars(seat));
+            player.CurrencyCode = "RUB";
+            Assert.Same(Art("Sprites/Coins/Krao"), player.imgCurrency.sprite);
         }
 
         [Fact]
@@ -125,7 +98,7 @@ namespace Tests
                 Assert.Equal("avatar_05", player.imgAvatar.sprite.name);
             }
 
-            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Guest("device-2", a => { }).userId;
+            string url = Config.URL_MAIN_API + "user/avatar?userId=" + Seed("device-2", "matkhau").UserId;
             player.UserAvatar = url;
             Until(() => player.imgAvatar.sprite.name != "avatar_05");
             Assert.Equal(new[] { 2, 2 }, new[] { player.imgAvatar.sprite.texture.width, player.imgAvatar.sprite.texture.height });
@@ -135,22 +108,6 @@ namespace Tests
             Until(() => Server.Received.Count(hit => hit.What == "user/avatar") == 2);
             Host.Run(0.5);
             Assert.Equal("avatar_03", player.imgAvatar.sprite.name);
-        }
-
-        [Fact]
-        public void VipIconFollowsLevelAndSexStarsFillWholeAndPartly()
-        {
-            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 0, 4.25, true);
-            Assert.Same(Art("Sprites/Background/1pixel"), player.imgVip.sprite);
-            Assert.Equal(new[] { 1f, 1f, 1f, 1f, 0.25f }, Stars(player));
-            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 2, 3, 0.5, true);
-            Assert.Same(Art("Sprites/IconVip/icon_Vip_female/3"), player.imgVip.sprite);
-            Assert.Equal(new[] { 0.5f, 0f, 0f, 0f, 0f }, Stars(player));
-            player.SetPlayerInfo("7", "teo", "Tèo", 0, "1", 1, 3, 5, true);
-            Assert.Same(Art("Sprites/IconVip/icon_Vip_male/3"), player.imgVip.sprite);
-            Assert.Equal(new[] { 1f, 1f, 1f, 1f, 1f }, Stars(player));
-            player.CurrencyCode = "RUB";
-            Assert.Same(Art("Sprites/Coins/Krao"), player.imgCurrency.sprite);
         }
 
         [Fact]

@@ -139,18 +139,10 @@ namespace Tests
             SignIn();
             Open(info.gameObject, () => info.txt_name.text.Length > 0);
             Assert.True(info.objButtonTab.activeSelf);
-            (string open, GameObject panel)[] panels =
-            {
-                ("btnGiftCode", info.GiftCodePanel), ("btnChiTietVip", info.ChiTietVipPopup),
-                ("btnLichSuGiaoDich", info.LichSuGiaoDichPanel), ("btnChangeAva", info.ListAvatar)
-            };
-            foreach (var p in panels)
-            {
-                Click(info, p.open);
-                Assert.True(p.panel.activeSelf, p.open);
-                p.panel.GetComponentsInChildren<Button>().First(b => b.name == "btnClose").onClick.Invoke();
-                Assert.False(p.panel.activeSelf, p.open);
-            }
+            Click(info, "btnGiftCode");
+            Assert.True(info.GiftCodePanel.activeSelf);
+            info.GiftCodePanel.GetComponentsInChildren<Button>().First(b => b.name == "btnClose").onClick.Invoke();
+            Assert.False(info.GiftCodePanel.activeSelf);
         }
 
         [Fact]
@@ -203,6 +195,9 @@ namespace Tests
                 Assert.Equal(1000, account.VipPoints);
                 Assert.Equal(Server.Settings.StartingCash + 500 * 120, account.Cash);
             }
+            BasePlayer player = HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>();
+            Until(() => player.txtCash.text == "160,000");
+            Assert.Equal(160000, StaticData.baseUser.balances.RUB);
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using Scripts.Network;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
 using Syrevia;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
@@ -29,8 +31,6 @@ namespace Tests
                     account.Cash = 123456;
                 }
             });
-            UserData.SetString("uname", "slotplayer");
-            UserData.SetString("password", "matkhau");
             Entered();
             Until(() => HUDCanvas.Instance.PanelTopHu.childCount == 4);
         }
@@ -125,9 +125,13 @@ namespace Tests
             Open("Diamond");
             lock (Server.Gate)
             {
-                Server.AnnounceWin(account, 2500000, "HoaQua");
+                Server.MiniSlotWeights = new[] { 0, 0, 0, 0, 0, 1 };
             }
-            string message = "Người chơi " + account.DisplayName + " thắng 2,500,000 tại game Trộm Đào Tiên ";
+            ISFSObject spin = SFSObject.NewInstance();
+            spin.PutDouble("mucCuoc", 100);
+            spin.PutIntArray("lines", new[] { 0 });
+            LogIn("nguoichoi2", a => { }).Send(new ExtensionRequest("MINI_SLOT_QUAY", spin));
+            string message = "Người chơi nguoichoi2 thắng 50,002 tại game Trúng Phát Lộc ";
             Until(() => Object.FindObjectOfType<NotificationShow>()?.gameObject.activeSelf == true);
             NotificationShow notification = Object.FindObjectOfType<NotificationShow>();
             Assert.Equal(message, notification.txtMessage.text);
@@ -153,10 +157,16 @@ namespace Tests
         {
             SignIn();
             Open("Diamond");
+            Host.LoadScene("SlotLobby");
+            Assert.Empty(Host.Exceptions);
             Find<Button>("btnBack").onClick.Invoke();
             Assert.Null(ConnectionManager.Connection);
             Assert.Equal("Games", AutoFade.GetLevelName());
             Until(() => Got("Slot", "logout"));
+            BasePlayer player = HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>();
+            Until(() => Host.SceneName == "Games" && HUDCanvas.Instance.Avatar.activeSelf);
+            Until(() => player.DisplayName == "slotplayer" && player.txtCash.text == "123,456");
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
@@ -168,7 +178,7 @@ namespace Tests
                 account.CodeUsedIn.Add("Slot");
             }
             Open("Diamond");
-            Assert.True(Got("Main", "user/login"));
+            Assert.Equal(2, Server.Received.Count(h => h.What == "user/login"));
             Server.Sessions("Slot").Single().Drop("kick");
             Until(() => DialogText() == "Tài khoản của bạn đã đăng nhập vào hệ thống trên thiết bị khác.");
             ModalDialogInstance.Instance.btnRight.onClick.Invoke();
@@ -177,7 +187,7 @@ namespace Tests
             UserData.SetString("password", "sai");
             Host.LoadScene("SlotLobby");
             Until(() => DialogText() == "Không kết nối được tới máy chủ, vui lòng thử lại sau." && ModalDialogInstance.Instance.gameObject.activeSelf);
-            Assert.Equal(2, Server.Received.Count(h => h.What == "user/login"));
+            Assert.Equal(3, Server.Received.Count(h => h.What == "user/login"));
             ModalDialogInstance.Instance.btnRight.onClick.Invoke();
             Until(() => AutoFade.GetLevelName() == "Games" && ConnectionManager.Connection == null);
         }

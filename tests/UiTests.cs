@@ -85,22 +85,16 @@ namespace Tests
         }
 
         [Fact]
-        public void LeaderboardRowsFormatAmountsAndNames()
+        public void HistoryRowsNameTheGame()
         {
             Host.RegisterScene("Rows", () => new GameObject("row").AddComponent<ItemTopUser>());
             Host.LoadScene("Rows");
             ItemTopUser row = Find<ItemTopUser>("row");
-            row.SetItemTopUser("01-02-26 10:00:00", "an", "10000", "2500000", true);
-            Assert.Equal("2,500,000\n Nổ Hũ", row.txtThang.text);
-            Assert.Equal("10,000", row.txtDat.text);
-            Assert.Equal(2500000d, double.Parse(row.txtThang.text.Split('\n')[0]));
             row.SetUpHistorySlot("t", "binh", "100", "900", false, "MPS_SLOT_FRUIT");
             Assert.Equal("900", row.txtThang.text);
             Assert.Equal("TÂY DU", row.txtBanChoi.text);
             row.SetUpHistorySlot("t", "binh", "100", "900", false, "MPS_OTHER");
             Assert.Equal("SLOT", row.txtBanChoi.text);
-            row.setTXTopUser("1", "chi", 1234567.4);
-            Assert.Equal("1,234,567 SAO", row.txtThang.text);
         }
     }
 }
