@@ -2,6 +2,8 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
 using GameServer;
+using Scripts.Network;
+using Sfs2X;
 using Syrevia;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
@@ -61,6 +63,7 @@ namespace Tests
             Click("btnLogin");
             Until(() => DialogText() == "Tên đăng nhập hoặc mật khẩu không đúng");
             Assert.Equal("LỖI ĐĂNG NHẬP", Title());
+            Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("ModalLoading") && o.activeSelf);
             Type("txtPasswordLogin", "matkhau1");
             Click("btnLogin");
             UntilGames();
@@ -157,26 +160,29 @@ namespace Tests
             Assert.True(Find("fbChangeNamePanel").activeSelf);
             Click("btnOkNameFB");
             Assert.Equal("Hãy điền tên hiển thị!", DialogText());
+            Type("inputNameFB", "Lan Mới");
+            Click("btnOkNameFB");
             UntilGames();
             JsonNode post = JsonNode.Parse(Assert.Single(Hits("user/login-by-facebook")).Body);
-            Assert.Equal(("1234567890", "Lan Nguyễn", "http://127.0.0.1/lan.png"), ((string)post["fbSocialId"], (string)post["fbDisplayName"], (string)post["fbAvatar"]));
+            Assert.Equal(("1234567890", "Lan Mới", "http://127.0.0.1/lan.png"), ((string)post["fbSocialId"], (string)post["fbDisplayName"], (string)post["fbAvatar"]));
             Account account;
             lock (Server.Gate)
             {
                 account = Server.Accounts.Single(a => a.FbSocialId == "1234567890");
-                Assert.Equal("Lan Nguyễn", account.DisplayName);
             }
             AssertSignedInAs(account);
-            Assert.Equal(("Lan Nguyễn", "http://127.0.0.1/lan.png"), (StaticData.SOCIAL_DISP_NAME, StaticData.URL_AVATAR));
+            Assert.Equal(("Lan Mới", "http://127.0.0.1/lan.png"), (StaticData.SOCIAL_DISP_NAME, StaticData.URL_AVATAR));
             Assert.True(UserData.GetBool("is_login_fb"));
-            Type("inputNameFB", "Lan Mới");
-            Click("btnOkNameFB");
-            Click("btnCloseNameFB");
-            Assert.False(Find("fbChangeNamePanel").activeSelf);
-            Click("btnFaceBook");
-            Until(() => Hits("user/login-by-facebook").Length == 2);
-            Assert.Equal("Lan Mới", (string)JsonNode.Parse(Hits("user/login-by-facebook")[1].Body)["fbDisplayName"]);
             Until(() => Host.SceneName == "Games" && HUDCanvas.Instance.Avatar.GetComponent<BasePlayer>().DisplayName == "Lan Mới");
+
+            SmartFox lobby = ConnectionManager.Connection;
+            Host.LoadScene("Login");
+            lobby.Disconnect();
+            Until(() => DialogText() == "Bạn có muốn thay đổi tên hiển thị?");
+            ModalDialogInstance.Instance.btnLeft.onClick.Invoke();
+            Until(() => Hits("user/login-by-facebook").Length == 2 && Host.SceneName == "Games");
+            Assert.Equal("Lan Nguyễn", (string)JsonNode.Parse(Hits("user/login-by-facebook")[1].Body)["fbDisplayName"]);
+            Assert.Empty(Hits("user/login-guest"));
         }
 
         [Fact]

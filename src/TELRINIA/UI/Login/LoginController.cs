@@ -46,6 +46,7 @@ namespace TELRINIA.UI.Login
 
         public GameObject fbChangeNamePanel;
         private bool changeFBname = false;
+        private IResult fbResult;
         public Text txtnameFB;
 
         private string socialUserId = string.Empty;
@@ -133,9 +134,9 @@ namespace TELRINIA.UI.Login
             }
             else if (!"Games".Equals(StaticData.LAST_SCENE) && UserData.GetBool("is_login_fb", false))
             {
-                PlayNow_Onclick();
+                btnLoginFacebook();
             }
-            else
+            else if (!"Games".Equals(StaticData.LAST_SCENE))
             {
                 PlayNow_Onclick();
             }
@@ -283,6 +284,7 @@ namespace TELRINIA.UI.Login
                 {
                     //mở khóa nút đăng nhập
                     btnLogin.GetComponent<Button>().interactable = true;
+                    ModalLoading.Hide();
 
                     if (www.error == null || www.error == string.Empty)
                     {
@@ -552,6 +554,10 @@ namespace TELRINIA.UI.Login
             {
                 socialDisplayName = txtnameFB.text.ToString();
                 changeFBname = true;
+                if (fbResult != null)
+                {
+                    FBInfoResult(fbResult);
+                }
             }
         }
 
@@ -559,10 +565,16 @@ namespace TELRINIA.UI.Login
         {
             if (result.Error == null || result.Error == string.Empty)
             {
-                ModalDialogInstance.Instance.Show("THÔNG BÁO", "Bạn có muốn thay đổi tên hiển thị?", "HỦY BỎ", null, "ĐỒNG Ý", () =>
+                if (fbResult == null)
                 {
-                    fbChangeNamePanel.SetActive(true);
-                });
+                    fbResult = result;
+                    ModalDialogInstance.Instance.Show("THÔNG BÁO", "Bạn có muốn thay đổi tên hiển thị?", "HỦY BỎ", () => FBInfoResult(result), "ĐỒNG Ý", () =>
+                    {
+                        fbChangeNamePanel.SetActive(true);
+                    });
+                    return;
+                }
+                fbResult = null;
 
                 if (changeFBname == false)
                 {
