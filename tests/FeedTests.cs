@@ -17,7 +17,7 @@ namespace Tests
         [Fact]
         public void BroadcastTicker()
         {
-            lock (Server.Gate) Server.Broadcasts.Add(new LobbyBroadcast { title = "Chỉ dành cho người chơi khác", target = 2, targetUsers = new[] { "999999" } });
+            lock (Server.Gate) Server.Broadcasts.Insert(0, new LobbyBroadcast { title = "Chỉ dành cho người chơi khác", target = 2, targetUsers = new[] { "999999" } });
             Enter();
             Entered();
             Until(() => Ticker.Length == 3);

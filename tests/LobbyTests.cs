@@ -24,24 +24,25 @@ namespace Tests
         protected static GameIcon[] Icons => Find("PanelGameList").transform.Cast<Transform>().Select(t => t.GetComponent<GameIcon>()).ToArray();
 
         // The first time, the boot (quiet: auto login with nobody remembered), then a seeded player's name and password
-        // in the form, or play now for the device's guest; back at Login from the lobby, the screen plays now by itself.
+        // in the form, or play now for the device's guest; back at Login from the lobby, play now.
         // before sees the signed-in user ahead of the Games scene.
         protected UserInfo Enter(bool guest = false, string name = "nguoichoi1", Action<UserInfo> before = null)
         {
-            if (HUDCanvas.Instance == null)
+            if (HUDCanvas.Instance == null && !guest)
             {
                 OpenLogin();
-                if (guest)
+                Seed(name, "matkhau");
+                Type("txtUserNameLogin", name);
+                Type("txtPasswordLogin", "matkhau");
+                Click("btnLogin");
+            }
+            else
+            {
+                if (HUDCanvas.Instance == null)
                 {
-                    Click("btnPlayNow");
+                    OpenLogin();
                 }
-                else
-                {
-                    Seed(name, "matkhau");
-                    Type("txtUserNameLogin", name);
-                    Type("txtPasswordLogin", "matkhau");
-                    Click("btnLogin");
-                }
+                Click("btnPlayNow");
             }
             Until(() => StaticData.user != entered && !string.IsNullOrEmpty(StaticData.user.accessToken));
             before?.Invoke(StaticData.user);
@@ -99,6 +100,8 @@ namespace Tests
             Until(() => Host.SceneName == "Login" && !InLobby(user));
             Assert.Empty(user.accessToken);
             Assert.False(Hud.Avatar.activeSelf);
+            Host.Run(1);
+            Assert.Single(Server.Received, h => h.What.StartsWith("user/login"));
 
             Enter(guest: true);
             Entered();
@@ -155,6 +158,17 @@ namespace Tests
             });
             Entered();
             Assert.Contains(Server.Received, h => h.What == "user/login-by-device");
+
+            Leave();
+            Enter(guest: true, before: u =>
+            {
+                u.gameLoginCode = "sai-ma";
+                lock (Server.Gate) Server.Settings.SecretKey = "khoa-khac";
+            });
+            Until(() => DialogText() == "Chữ ký không hợp lệ");
+            Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("ModalLoading") && o.activeSelf);
+            Click("btnRight");
+            Until(() => Host.SceneName == "Login");
         }
     }
 }

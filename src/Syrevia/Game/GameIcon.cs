@@ -29,7 +29,7 @@ namespace Syrevia.Game
             panelTaiXiu.SetActive(isTaiXiu);
         }
 
-        public void setTextHu(int hu100, int hu1000, int hu10000)
+        public void setTextHu(double hu100, double hu1000, double hu10000)
         {
             txtHu[0].text = Commons.GetFriendlyNumber(hu100);
             txtHu[1].text = Commons.GetFriendlyNumber(hu1000);

@@ -367,7 +367,8 @@ namespace TELRINIA.UI.Game
                                                 {
                                                     var timeshow = endTime - ConvertToDateTime(time);
                                                     StartCoroutine(HUDCanvas.Instance.ItemGioVang.GetComponent<EvenIconGioVang>().ShowIconEven(eventInfo.title,timeshow, eventInfo.id));
-                                                    return;
+                                                    i = StaticData.eventInfo.Length;
+                                                    break;
                                                 }
                                             }
                                             else
@@ -423,6 +424,7 @@ namespace TELRINIA.UI.Game
                             else timeWait = 55;
                             
                         }
+                        else break;
                         if (param.ContainsKey("timeRemain"))
                         {
                             timeRemainTemp = param.GetFloat("timeRemain");
@@ -484,9 +486,9 @@ namespace TELRINIA.UI.Game
             listHuHoaQua[2] = double.Parse(jar_10000["HoaQua"].ToString());
             listHuAiCap[2] = double.Parse(jar_10000["AiCap"].ToString());
 
-            PanelGameList.GetChild(0).GetComponent<GameIcon>().setTextHu(int.Parse(listHuKimCuong[0].ToString()), int.Parse(listHuKimCuong[1].ToString()), int.Parse(listHuKimCuong[2].ToString()));
-            PanelGameList.GetChild(1).GetComponent<GameIcon>().setTextHu(int.Parse(listHuHoaQua[0].ToString()), int.Parse(listHuHoaQua[1].ToString()), int.Parse(listHuHoaQua[2].ToString()));
-            PanelGameList.GetChild(2).GetComponent<GameIcon>().setTextHu(int.Parse(listHuAiCap[0].ToString()), int.Parse(listHuAiCap[1].ToString()), int.Parse(listHuAiCap[2].ToString()));
+            PanelGameList.GetChild(0).GetComponent<GameIcon>().setTextHu(listHuKimCuong[0], listHuKimCuong[1], listHuKimCuong[2]);
+            PanelGameList.GetChild(1).GetComponent<GameIcon>().setTextHu(listHuHoaQua[0], listHuHoaQua[1], listHuHoaQua[2]);
+            PanelGameList.GetChild(2).GetComponent<GameIcon>().setTextHu(listHuAiCap[0], listHuAiCap[1], listHuAiCap[2]);
         }
         
         IEnumerator displayTaiXiu(int score)
@@ -814,7 +816,7 @@ namespace TELRINIA.UI.Game
                     IList targetUsers = (IList)jsonObject["targetUsers"];
                     if (!targetUsers.Contains(StaticData.user.userId))
                     {
-                        break;
+                        continue;
                     }
                 }
                 string msg = jsonObject["title"].ToString();
@@ -827,7 +829,7 @@ namespace TELRINIA.UI.Game
                     typeTemp = BroadcastType.Event;
                 }
                 int priority = int.Parse(jsonObject["priority"].ToString());
-                TextRunnerLoop.Instance.AddBroadCast(msg, LifeCycle.Loop, typeTemp, (BroadcastPriority)priority, eventId, repeat);
+                TextRunnerLoop.Instance.AddBroadCast(msg, lifeCycleTemp, typeTemp, (BroadcastPriority)priority, eventId, repeat);
             }
         }
         public void btnDoiThuong_Onclick()
@@ -885,7 +887,11 @@ namespace TELRINIA.UI.Game
                     {
                         Debug.Log(www.downloadHandler.text);
                         if (svcResult.messages.Count > 0)
+                        {
+                            ModalLoading.Hide();
+                            ModalDialogInstance.Instance.Show("LỖI KẾT NỐI", svcResult.messages[0], null, null, "ĐÓNG", HUDCanvas.Instance.BackToLogin);
                             return;
+                        }
                         StaticData.user.gameLoginCode = svcResult.data.gameLoginCode;
                         SendLoginRequest();
                     }
