@@ -146,9 +146,7 @@ public class LoadData : MonoBehaviour {
 			curAssetIndex++;
 			IEnumerator downloadCoroutine = GameResourcesManager.instance.loadBundle (name, OnFinish);
 			Coroutine coDownload = StartCoroutine(downloadCoroutine);
-			while (downloadCoroutine.MoveNext()) {
-				yield return null;
-			}
+			yield return coDownload;
 		}
 	}
 
@@ -192,13 +190,13 @@ public class LoadData : MonoBehaviour {
 					ModalDialogInstance.Init ().Show ("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!", null, null, "Thử Lại", delegate {
 						count = 0;
 						isFinish = false;
-						StartCoroutine (initBundleManager ());
+						loadData ();
 					});
 				}
 				break;
 
 			case State.Downloading:
-				totalProgress = curProgress + (curAssetIndex / totalNew) * GameResourcesManager.instance.currentProgress;
+				totalProgress = curProgress + ((float) curAssetIndex / totalNew) * GameResourcesManager.instance.currentProgress;
 				if (totalProgress < 1f) {					
 					loadingText.text = "Cập nhật " + Mathf.FloorToInt (totalProgress * 100f) + "%...";
 					loadingProgbar.fillAmount = totalProgress;

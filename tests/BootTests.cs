@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using Syrevia;
+using TELRINIA.UI.Login;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;
@@ -15,6 +16,7 @@ namespace Tests
         public void BootAppliesConfigDownloadsBundlesAndReachesLogin()
         {
             Server.Settings.HotLine = "0911222333";
+            PlayerPrefs.SetString("auto_login", "1");
             Host.LoadScene("Loading");
             Text loadingText = Find<Text>("loadingText");
             Until(() => loadingText.text == "Hoàn thành!");
@@ -24,6 +26,14 @@ namespace Tests
             Assert.NotNull(HUDCanvas.Instance);
             Assert.Equal("HUDCanvas", HUDCanvas.Instance.name);
             Assert.Contains(Server.Received, hit => hit.What == "bundles/hudcanvas");
+
+            lock (Server.Gate) Server.Settings.Bundles["hudcanvas"] = (2, new[] { "HUDCanvas" });
+            AssetBundle updated = null;
+            MonoBehaviour login = Object.FindObjectOfType<LoginController>();
+            login.StartCoroutine(GameResourcesManager.instance.Initialize());
+            Until(() => GameResourcesManager.instance.bundleManifest["hudcanvas"] == 2);
+            login.StartCoroutine(GameResourcesManager.instance.loadBundle("hudcanvas", b => updated = b));
+            Until(() => updated != null);
         }
 
         [Fact]
@@ -80,6 +90,9 @@ namespace Tests
             Assert.False(AutoFade.Fading);
             Assert.Equal("Diamond", AutoFade.GetLevelCurentPlay());
             Until(() => fade.color.a == 0f);
+            Host.RegisterScene("HoaQua", () => new GameObject("game"));
+            AutoFade.LoadLevel(5, 0, 0, Color.magenta);
+            Until(() => Host.SceneName == "HoaQua");
             AutoFade.LoadLevel("Login");
             Assert.Equal("Bốc Thăm Trúng Thưởng", StaticData.SCENE_GAME_PLAYING);
         }

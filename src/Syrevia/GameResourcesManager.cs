@@ -31,9 +31,11 @@ namespace Syrevia
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.Log(www.error);
+                www.Dispose();
                 yield break;
             }
             IDictionary manifest = (IDictionary)Json.Deserialize(www.downloadHandler.text);
+            www.Dispose();
             Dictionary<string, int> bundles = new Dictionary<string, int>();
             arrBundle.Clear();
             foreach (IDictionary item in (IList)manifest["bundles"])
@@ -69,10 +71,16 @@ namespace Syrevia
                 if (!string.IsNullOrEmpty(www.error))
                 {
                     Debug.Log(www.error);
+                    www.Dispose();
                     callback(null);
                     yield break;
                 }
+                if (bundle != null)
+                {
+                    bundle.Unload(false);
+                }
                 bundle = AssetBundle.LoadFromMemory(www.downloadHandler.data);
+                www.Dispose();
                 loadedBundles[name] = bundle;
                 loadedVersions[name] = version;
             }

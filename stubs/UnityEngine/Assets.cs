@@ -119,6 +119,8 @@ namespace UnityEngine
 
         public string[] GetAllScenePaths() { return entries.Where(e => e.EndsWith(".unity")).ToArray(); }
 
+        public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); }
+
         internal static void Reset()
         {
             registry.Clear();

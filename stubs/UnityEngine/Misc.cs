@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Debug, Time, PlayerPrefs, Screen, SystemInfo, Application, GL, Input, attributes, scenes. Not Unity's code.
+// Stand-in for the Unity engine (UnityEngine): Debug, Time, PlayerPrefs, Screen, SystemInfo, Application, GL, Input, attributes, scenes and their build indexes. Not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -182,6 +182,15 @@ namespace UnityEngine.SceneManagement
                     });
                 }
             }
+        }
+    }
+
+    public static class SceneUtility
+    {
+        // The build index of a scene is the order in which the host registered it.
+        public static string GetScenePathByBuildIndex(int buildIndex)
+        {
+            return buildIndex >= 0 && buildIndex < Engine.scenes.Count ? System.Linq.Enumerable.ElementAt(Engine.scenes.Keys, buildIndex) : string.Empty;
         }
     }
 }

@@ -115,7 +115,7 @@ namespace TELRINIA.Utility
             if (Fading)
                 return;
 
-            Instance.m_LevelName = string.Empty;
+            Instance.m_LevelName = SceneUtility.GetScenePathByBuildIndex(aLevelIndex);
             Instance.StartFade(aFadeOutTime, aFadeInTime, aColor);
         }
 
