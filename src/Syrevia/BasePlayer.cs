@@ -73,6 +73,7 @@ namespace Syrevia
                 yield return www;
                 if (url.Equals(this._userAvatar))
                     imgAvatar.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                www.Dispose();
             }
             else
             {
@@ -410,9 +411,12 @@ namespace Syrevia
             }
         }
 
+        private Coroutine _affectCoroutine;
         public void ShowAffect(string message, PlayerAffectType paType = PlayerAffectType.NOTHING)
         {
-            StartCoroutine(_ShowAffect(paType, message));
+            if (_affectCoroutine != null)
+                StopCoroutine(_affectCoroutine);
+            _affectCoroutine = StartCoroutine(_ShowAffect(paType, message));
         }
 
         public void ShowCashAffect(double cashAffect)

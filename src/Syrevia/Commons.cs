@@ -46,6 +46,7 @@ namespace Syrevia
             UnityWebRequest www = UnityWebRequest.Get(url.ToString());
             yield return www.SendWebRequest();
             callback(www);
+            www.Dispose();
         }
 
         public static IEnumerator PostData(string path, string json, string checksum, Action<UnityWebRequest> callback)
@@ -57,6 +58,7 @@ namespace Syrevia
             www.SetRequestHeader("checksum", checksum);
             yield return www.SendWebRequest();
             callback(www);
+            www.Dispose();
         }
 
         public static IEnumerator SignIn(string username, string password, Action<SvcUserResult> callback)

@@ -30,6 +30,7 @@ namespace Syrevia
             {
                 Debug.Log(www.error);
             }
+            www.Dispose();
         }
 
         public void SetEvent(string title, string content, string eventType, string url, int priority)
