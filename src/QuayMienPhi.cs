@@ -119,7 +119,7 @@ public class QuayMienPhi : MonoBehaviour
 
             for (int i = 0; i < 3; i++)
             {
-                int z = Random.Range(0, listTemp.Count - 1);
+                int z = Random.Range(0, listTemp.Count);
                 result[i, j] = (int)listTemp[z];
                 listTemp.RemoveAt(z);
             }

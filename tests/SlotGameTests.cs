@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Syrevia;
 using TELRINIA.Utility;
@@ -104,6 +105,10 @@ namespace Tests
                     Assert.True(rules.CashWin(100) >= 50000000);
                 }
             }
+
+            List<List<int>> strips = Enumerable.Repeat(new List<int> { 2, 3, 4, 6 }, 5).ToList();
+            rules.ELEMENT_LIST = strips;
+            Assert.Contains(6, Enumerable.Range(0, 5).SelectMany(n => rules.TryRandom().Cast<int>()));
 
             Board(rules, 4, 4, 4, 0, 1, 3, 6, 5, 5, 5, 6, 1, 2, 3, 2);
             Assert.Equal(new[] { 1 }, rules.LineID);
