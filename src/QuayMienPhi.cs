@@ -73,7 +73,11 @@ public class QuayMienPhi : MonoBehaviour
         demSoLuotQuay++;
         demSoLuotDaovang++;
         demSoLuotJP++;
+        CheckLine(line);
         var cash = CashWin(10000);
+        LineID.Clear();
+        CountWin.Clear();
+        typeWin.Clear();
 
         if (demSoLuotJP > 15 && !demJackpot)
         {

@@ -79,6 +79,7 @@ namespace Tests
         {
             QuayMienPhi rules = LoadGame("HoaQua").quayMienPhi;
             int[] lines = Enumerable.Range(0, 20).ToArray();
+            rules.ELEMENT_LIST = rules.ELEMENT_LIST.Select(s => s.Where(x => x != 1).ToList()).ToList();
             for (int n = 1; n <= 16; n++)
             {
                 rules.Spin(lines);
@@ -109,6 +110,14 @@ namespace Tests
             List<List<int>> strips = Enumerable.Repeat(new List<int> { 2, 3, 4, 6 }, 5).ToList();
             rules.ELEMENT_LIST = strips;
             Assert.Contains(6, Enumerable.Range(0, 5).SelectMany(n => rules.TryRandom().Cast<int>()));
+            rules.ELEMENT_LIST = Enumerable.Repeat(new List<int> { 0, 0, 0 }, 5).ToList();
+            rules.Spin(lines);
+            rules.ELEMENT_LIST = strips;
+            for (int n = 1; n <= 16; n++)
+            {
+                rules.Spin(lines);
+                Assert.DoesNotContain(0, rules.typeWin);
+            }
 
             Board(rules, 4, 4, 4, 0, 1, 3, 6, 5, 5, 5, 6, 1, 2, 3, 2);
             Assert.Equal(new[] { 1 }, rules.LineID);
