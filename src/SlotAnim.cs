@@ -157,6 +157,10 @@ public class SlotAnim : MonoBehaviour
             arrItemCell[1].GetComponent<RectTransform>().localPosition = new Vector2(0f, 628f);
             arrItemCell[2].GetComponent<RectTransform>().localPosition = new Vector2(0f, 471f);
         }
+        else
+        {
+            this.setScrolling();
+        }
     }
 
     IEnumerator SetIsSpining()

@@ -71,6 +71,11 @@ namespace Tests
                 Until(() => Find<Text>("txtWin").text == win, 3);
             }
             Assert.True(frames[1] > frames[0]);
+
+            spin.onClick.Invoke();
+            con.listSlotAnim[0].count = 76;
+            con.listSlotAnim[0].arrItemCell[6].transform.localPosition = new Vector3(0, 400, 0);
+            Until(() => !StaticData.isSpining);
             Assert.Empty(Host.Exceptions);
         }
 
