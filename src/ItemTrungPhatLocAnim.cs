@@ -97,6 +97,10 @@ public class ItemTrungPhatLocAnim : MonoBehaviour
 
 
         }
+        else
+        {
+            setScrolling();
+        }
     }
     private IEnumerator SetIsSpining(){
         yield return new WaitForSeconds(0.5f);

@@ -192,6 +192,11 @@ namespace Tests
             Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf);
             Until(() => Sent("MINI_SLOT_QUAY").Length == 1);
             Assert.Equal(100, Sent("MINI_SLOT_QUAY").Single()["mucCuoc"][1].GetValue<double>());
+            ItemTrungPhatLocAnim reel = Game.trungPhatLocAnim[0];
+            Until(() => reel.spin);
+            reel.count = 20;
+            reel.arrItemCell[6].transform.localPosition = new Vector3(0, 400, 0);
+            Until(() => !reel.spin);
             Click("btnChonDong");
             Host.Frame();
             Click("Btn_BoChon");
