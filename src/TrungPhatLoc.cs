@@ -476,7 +476,7 @@ public class TrungPhatLoc : MonoBehaviour
 
     void OnDisable()
     {
-        sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
+        if (sfs != null) sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
         sfs = null;
     }
     public IEnumerator spinButtonAnim()

@@ -177,6 +177,11 @@ namespace Tests
             Click("btnCloseMiniSlot");
             Assert.False(HUDCanvas.Instance.objSlotMini.activeSelf);
             Assert.False(HUDCanvas.Instance.isDisplayMiniGame);
+            Leave();
+            Assert.Null(Scripts.Network.ConnectionManager.Connection);
+            HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
+            Click("btnCloseMiniSlot");
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
