@@ -235,7 +235,7 @@ public class QuayMienPhi : MonoBehaviour
                     }
                     else
                     {
-                        result = 50000000;
+                        result = result + 50000000;
                         if (demSoLuotJP > 0)
                         {
                             demJackpot = true;
