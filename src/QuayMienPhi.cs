@@ -81,7 +81,7 @@ public class QuayMienPhi : MonoBehaviour
 
         if (demSoLuotJP > 15 && !demJackpot)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), 0);
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), 0);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demJackpot = false;
             demSoLuotJP = 0;
@@ -89,14 +89,14 @@ public class QuayMienPhi : MonoBehaviour
 
         if (demSoLuotDaovang > 8 && !checkdaovang)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), 1);
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), 1);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             checkdaovang = false;
             demSoLuotDaovang = 0;
         }
         if (demSoLuotQuay > 6)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), UnityEngine.Random.Range(2, 5));
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), UnityEngine.Random.Range(2, 5));
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demSoLuotQuay = 0;
         }
