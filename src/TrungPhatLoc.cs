@@ -284,7 +284,7 @@ public class TrungPhatLoc : MonoBehaviour
         List<int> ran = new List<int> { 0, 1, 2 };
         for (int i = 0; i < trungPhatLocAnim.Length; i++)
         {
-            int tmp = UnityEngine.Random.Range(0, ran.Count - 1);
+            int tmp = UnityEngine.Random.Range(0, ran.Count);
             int value = ran[tmp];
             ran.RemoveAt(tmp);
             yield return new WaitForSeconds(0.25f);
