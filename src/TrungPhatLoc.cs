@@ -318,6 +318,7 @@ public class TrungPhatLoc : MonoBehaviour
             {
                 ModalDialogInstance.Init().Show("THÔNG BÁO", "Số Sao còn lại của bạn không đủ để thực hiện giao dịch, vui lòng nạp thêm!", null);
                 btnAutoSpin.GetComponent<Image>().sprite = AutoSpriteOff;
+                checkAutoSpin = false;
                 AutoIE = AutoSpin();
                 yield break;
             }
