@@ -344,9 +344,9 @@ public class TrungPhatLoc : MonoBehaviour
         }
         winCashEffect.SetActive(true);
         StartCoroutine(Syrevia.Commons.CurrencyChange(txtCoinRecv, 0, Win_Cash, .5f, false));
-        float x = winCashEffect.transform.localRotation.x;
-        float y = winCashEffect.transform.localRotation.y;
-        float z = winCashEffect.transform.localRotation.z;
+        float x = winCashEffect.transform.eulerAngles.x;
+        float y = winCashEffect.transform.eulerAngles.y;
+        float z = winCashEffect.transform.eulerAngles.z;
         float newZ = z + 60f;
         for (float t = .0f; t < 1f; t += Time.deltaTime)
         {
