@@ -408,6 +408,8 @@ public class TrungPhatLoc : MonoBehaviour
         }
         EffectJackpot.SetActive(false);
         Jackpot_cash = 0;
+        Win_Cash = 0;
+        lineResult = new int[0];
         if (CoinRecvIE != null) StopCoroutine(CoinRecvIE);
         winCashEffect.SetActive(false);
         txtCoinRecv.text = string.Empty;

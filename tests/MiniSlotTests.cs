@@ -138,6 +138,11 @@ namespace Tests
             Until(() => !Game.isSpinning && Game.txtHu.text == "50000");
             Assert.Equal(Player.Cash, StaticData.baseUser.balances.RUB);
             Until(() => StaticData.BroadCastListItem.Any(b => b.message == "Người chơi tester01 thắng 50,080 tại game Trúng Phát Lộc "));
+            lock (Server.Gate) Server.MiniSlotOpen = false;
+            Click("btnSpin");
+            Until(() => DialogText() == "Trúng Phát Lộc đang bảo trì, mời bạn quay lại sau!");
+            Until(() => !Game.isSpinning || Game.lineShow.Any(l => l.activeSelf));
+            Assert.DoesNotContain(Game.lineShow, l => l.activeSelf);
         }
 
         [Fact]
