@@ -73,11 +73,15 @@ public class QuayMienPhi : MonoBehaviour
         demSoLuotQuay++;
         demSoLuotDaovang++;
         demSoLuotJP++;
+        CheckLine(line);
         var cash = CashWin(10000);
+        LineID.Clear();
+        CountWin.Clear();
+        typeWin.Clear();
 
         if (demSoLuotJP > 15 && !demJackpot)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), 0);
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), 0);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demJackpot = false;
             demSoLuotJP = 0;
@@ -85,14 +89,14 @@ public class QuayMienPhi : MonoBehaviour
 
         if (demSoLuotDaovang > 8 && !checkdaovang)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), 1);
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), 1);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             checkdaovang = false;
             demSoLuotDaovang = 0;
         }
         if (demSoLuotQuay > 6)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 19), UnityEngine.Random.Range(2, 5));
+            SetLineBigWin(UnityEngine.Random.Range(0, 20), UnityEngine.Random.Range(2, 5));
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demSoLuotQuay = 0;
         }
@@ -119,7 +123,7 @@ public class QuayMienPhi : MonoBehaviour
 
             for (int i = 0; i < 3; i++)
             {
-                int z = Random.Range(0, listTemp.Count - 1);
+                int z = Random.Range(0, listTemp.Count);
                 result[i, j] = (int)listTemp[z];
                 listTemp.RemoveAt(z);
             }
@@ -231,7 +235,7 @@ public class QuayMienPhi : MonoBehaviour
                     }
                     else
                     {
-                        result = 50000000;
+                        result = result + 50000000;
                         if (demSoLuotJP > 0)
                         {
                             demJackpot = true;

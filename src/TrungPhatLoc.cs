@@ -284,7 +284,7 @@ public class TrungPhatLoc : MonoBehaviour
         List<int> ran = new List<int> { 0, 1, 2 };
         for (int i = 0; i < trungPhatLocAnim.Length; i++)
         {
-            int tmp = UnityEngine.Random.Range(0, ran.Count - 1);
+            int tmp = UnityEngine.Random.Range(0, ran.Count);
             int value = ran[tmp];
             ran.RemoveAt(tmp);
             yield return new WaitForSeconds(0.25f);
@@ -318,6 +318,7 @@ public class TrungPhatLoc : MonoBehaviour
             {
                 ModalDialogInstance.Init().Show("THÔNG BÁO", "Số Sao còn lại của bạn không đủ để thực hiện giao dịch, vui lòng nạp thêm!", null);
                 btnAutoSpin.GetComponent<Image>().sprite = AutoSpriteOff;
+                checkAutoSpin = false;
                 AutoIE = AutoSpin();
                 yield break;
             }
@@ -343,9 +344,9 @@ public class TrungPhatLoc : MonoBehaviour
         }
         winCashEffect.SetActive(true);
         StartCoroutine(Syrevia.Commons.CurrencyChange(txtCoinRecv, 0, Win_Cash, .5f, false));
-        float x = winCashEffect.transform.localRotation.x;
-        float y = winCashEffect.transform.localRotation.y;
-        float z = winCashEffect.transform.localRotation.z;
+        float x = winCashEffect.transform.eulerAngles.x;
+        float y = winCashEffect.transform.eulerAngles.y;
+        float z = winCashEffect.transform.eulerAngles.z;
         float newZ = z + 60f;
         for (float t = .0f; t < 1f; t += Time.deltaTime)
         {
@@ -407,6 +408,8 @@ public class TrungPhatLoc : MonoBehaviour
         }
         EffectJackpot.SetActive(false);
         Jackpot_cash = 0;
+        Win_Cash = 0;
+        lineResult = new int[0];
         if (CoinRecvIE != null) StopCoroutine(CoinRecvIE);
         winCashEffect.SetActive(false);
         txtCoinRecv.text = string.Empty;
@@ -476,7 +479,7 @@ public class TrungPhatLoc : MonoBehaviour
 
     void OnDisable()
     {
-        sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
+        if (sfs != null) sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
         sfs = null;
     }
     public IEnumerator spinButtonAnim()

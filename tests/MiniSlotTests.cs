@@ -138,6 +138,11 @@ namespace Tests
             Until(() => !Game.isSpinning && Game.txtHu.text == "50000");
             Assert.Equal(Player.Cash, StaticData.baseUser.balances.RUB);
             Until(() => StaticData.BroadCastListItem.Any(b => b.message == "Người chơi tester01 thắng 50,080 tại game Trúng Phát Lộc "));
+            lock (Server.Gate) Server.MiniSlotOpen = false;
+            Click("btnSpin");
+            Until(() => DialogText() == "Trúng Phát Lộc đang bảo trì, mời bạn quay lại sau!");
+            Until(() => !Game.isSpinning || Game.lineShow.Any(l => l.activeSelf));
+            Assert.DoesNotContain(Game.lineShow, l => l.activeSelf);
         }
 
         [Fact]
@@ -177,6 +182,11 @@ namespace Tests
             Click("btnCloseMiniSlot");
             Assert.False(HUDCanvas.Instance.objSlotMini.activeSelf);
             Assert.False(HUDCanvas.Instance.isDisplayMiniGame);
+            Leave();
+            Assert.Null(Scripts.Network.ConnectionManager.Connection);
+            HUDCanvas.Instance.showMiniGame(HUDCanvas.Instance.objSlotMini);
+            Click("btnCloseMiniSlot");
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
@@ -192,6 +202,11 @@ namespace Tests
             Assert.True(HUDCanvas.Instance.objSlotMini.activeSelf);
             Until(() => Sent("MINI_SLOT_QUAY").Length == 1);
             Assert.Equal(100, Sent("MINI_SLOT_QUAY").Single()["mucCuoc"][1].GetValue<double>());
+            ItemTrungPhatLocAnim reel = Game.trungPhatLocAnim[0];
+            Until(() => reel.spin);
+            reel.count = 20;
+            reel.arrItemCell[6].transform.localPosition = new Vector3(0, 400, 0);
+            Until(() => !reel.spin);
             Click("btnChonDong");
             Host.Frame();
             Click("Btn_BoChon");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Syrevia;
 using TELRINIA.Utility;
@@ -70,6 +71,11 @@ namespace Tests
                 Until(() => Find<Text>("txtWin").text == win, 3);
             }
             Assert.True(frames[1] > frames[0]);
+
+            spin.onClick.Invoke();
+            con.listSlotAnim[0].count = 76;
+            con.listSlotAnim[0].arrItemCell[6].transform.localPosition = new Vector3(0, 400, 0);
+            Until(() => !StaticData.isSpining);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -78,6 +84,7 @@ namespace Tests
         {
             QuayMienPhi rules = LoadGame("HoaQua").quayMienPhi;
             int[] lines = Enumerable.Range(0, 20).ToArray();
+            rules.ELEMENT_LIST = rules.ELEMENT_LIST.Select(s => s.Where(x => x != 1).ToList()).ToList();
             for (int n = 1; n <= 16; n++)
             {
                 rules.Spin(lines);
@@ -103,6 +110,18 @@ namespace Tests
                     Assert.Contains(wins, w => w.type == 0 && w.count == 5);
                     Assert.True(rules.CashWin(100) >= 50000000);
                 }
+            }
+
+            List<List<int>> strips = Enumerable.Repeat(new List<int> { 2, 3, 4, 6 }, 5).ToList();
+            rules.ELEMENT_LIST = strips;
+            Assert.Contains(6, Enumerable.Range(0, 5).SelectMany(n => rules.TryRandom().Cast<int>()));
+            rules.ELEMENT_LIST = Enumerable.Repeat(new List<int> { 0, 0, 0 }, 5).ToList();
+            rules.Spin(lines);
+            rules.ELEMENT_LIST = strips;
+            for (int n = 1; n <= 16; n++)
+            {
+                rules.Spin(lines);
+                Assert.DoesNotContain(0, rules.typeWin);
             }
 
             Board(rules, 4, 4, 4, 0, 1, 3, 6, 5, 5, 5, 6, 1, 2, 3, 2);
