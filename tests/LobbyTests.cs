@@ -81,6 +81,14 @@ namespace Tests
             Until(() => Host.Objects.Where(o => o.name.StartsWith("ModalLoading")).All(o => !o.activeSelf));
             Assert.True(Hud.objBeforeLogin.activeSelf);
             Assert.Contains(Server.Received, h => h.What == "UPDATE_USER_VAR_FROM_CACHE" && h.Body.Contains("android"));
+            Until(() => Hud.PanelTopHu.childCount == 4);
+            Hud.PanelTopHu.GetComponentInChildren<TopHuItem>().btnGame.onClick.Invoke();
+            Click("btnRight");
+            Until(() => Host.SceneName == "Login");
+            Host.Run(1);
+            Assert.Single(Server.Received, h => h.What == "user/login-guest");
+            Click("btnPlayNow");
+            Until(() => Host.SceneName == "Games");
 
             StaticData.user.gameLoginCode = null;
             Host.LoadScene("Games");

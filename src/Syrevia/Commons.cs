@@ -177,7 +177,11 @@ namespace Syrevia
 
         public static void needLogin()
         {
-            ModalDialogInstance.Init().Show("THÔNG BÁO", "Bạn cần đăng nhập để chơi game này!", "HỦY BỎ", null, "ĐĂNG NHẬP", HUDCanvas.Instance.BackToLogin);
+            ModalDialogInstance.Init().Show("THÔNG BÁO", "Bạn cần đăng nhập để chơi game này!", "HỦY BỎ", null, "ĐĂNG NHẬP", () =>
+            {
+                StaticData.LAST_SCENE = "Games";
+                HUDCanvas.Instance.BackToLogin();
+            });
         }
 
         public static IEnumerator showReportText(Text txt, string message)

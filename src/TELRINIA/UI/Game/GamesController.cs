@@ -888,6 +888,7 @@ namespace TELRINIA.UI.Game
                         Debug.Log(www.downloadHandler.text);
                         if (svcResult.messages.Count > 0)
                         {
+                            StaticData.LAST_SCENE = "Games";
                             ModalLoading.Hide();
                             ModalDialogInstance.Instance.Show("LỖI KẾT NỐI", svcResult.messages[0], null, null, "ĐÓNG", HUDCanvas.Instance.BackToLogin);
                             return;
