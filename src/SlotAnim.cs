@@ -68,14 +68,14 @@ public class SlotAnim : MonoBehaviour
         isQuick = con.checkQuickSpin;
         if (con.checkQuickSpin)
         {
-            speedInCode = speedInCode + (float)((float)speedInCode / 17f);
+            speedInCode = speedInCode + speedInCode / 17f;
             if (count > 3 && count < 13)
             {
-                speedInCode = speedInCode - (float)((float)speedInCode / (float)(20f));
+                speedInCode = speedInCode - speedInCode / 20f;
             }
             else if (count >= 13 && count < 20)
             {
-                speedInCode = speedInCode - (float)((float)speedInCode / (float)(12f));
+                speedInCode = speedInCode - speedInCode / 12f;
                 if (count > 15)
                 {
                     con.setResult();
@@ -95,14 +95,14 @@ public class SlotAnim : MonoBehaviour
         else
         {
 
-            speedInCode = speedInCode + (float)((float)speedInCode / (float)(22f));
+            speedInCode = speedInCode + speedInCode / 22f;
             if (count >= 8 && count < 45)
             {
-                speedInCode = speedInCode - (float)((float)speedInCode / (float)(25f));
+                speedInCode = speedInCode - speedInCode / 25f;
             }
             else if (count >= 45 && count < 76)
             {
-                speedInCode = speedInCode - (float)((float)speedInCode / (float)(20f));
+                speedInCode = speedInCode - speedInCode / 20f;
                 if (count > 70)
                 {
                     con.setResult();
