@@ -129,11 +129,11 @@ namespace Syrevia
                 {
                     if (_userSex == 1 || _userSex == 0)
                     {
-                        imgVip.sprite = Resources.LoadAll<Sprite>(string.Format("Sprites/IconVip/icon_Vip_male")).ToArray()[_userVip - 1];
+                        imgVip.sprite = Resources.LoadAll<Sprite>("Sprites/IconVip/icon_Vip_male").ToArray()[_userVip - 1];
                     }
                     else if (_userSex == 2)
                     {
-                        imgVip.sprite = Resources.LoadAll<Sprite>(string.Format("Sprites/IconVip/icon_Vip_female")).ToArray()[_userVip - 1];
+                        imgVip.sprite = Resources.LoadAll<Sprite>("Sprites/IconVip/icon_Vip_female").ToArray()[_userVip - 1];
                     }
                 }
             }
@@ -203,7 +203,7 @@ namespace Syrevia
             {
                 _isReady = value;
                 Color colorAvatar = imgAvatar.color;
-                colorAvatar.a = value == true ? 1 : 0.5F;
+                colorAvatar.a = value ? 1 : 0.5F;
                 imgAvatar.color = colorAvatar;
 
                 Transform readyStateTransform = gameObject.transform.GetChild(0).Find("readyState");
@@ -242,20 +242,20 @@ namespace Syrevia
 
         public void UserInfo_OnClick()
         {
-            GetUserInfoInGame gui = GameObject.FindGameObjectWithTag("UserInfoInGame").GetComponent<GetUserInfoInGame>();
+            GetUserInfoInGame userInfo = GameObject.FindGameObjectWithTag("UserInfoInGame").GetComponent<GetUserInfoInGame>();
             SmartFox connection = ConnectionManager.Connection;
             bool isOwner = false;
             if (connection.MySelf.ContainsVariable("Owner") && connection.MySelf.GetVariable("Owner").GetBoolValue())
             {
                 isOwner = true;
             }
-            gui.Show(UserName, isOwner, UserID);
+            userInfo.Show(UserName, isOwner, UserID);
         }
 
         public void Invite_OnClick()
         {
-            InviteManager is_ = GameObject.FindGameObjectWithTag("InviteManager").GetComponent<InviteManager>();
-            is_.Show();
+            InviteManager inviteManager = GameObject.FindGameObjectWithTag("InviteManager").GetComponent<InviteManager>();
+            inviteManager.Show();
         }
 
         public void SetPlayerInfo(string userID, string userName, string displayName, double userCash, string userAvatar, int userSex, int userVip, double userStar, bool isReady)
@@ -359,7 +359,7 @@ namespace Syrevia
                 while (true)
                 {
                     timeSinceStarted += Time.deltaTime;
-                    float fracJourney = (float)(timeSinceStarted / timeToLoad);
+                    float fracJourney = timeSinceStarted / timeToLoad;
                     float alpha = 0.5f;
                     if (IsReady)
                     {
@@ -390,7 +390,7 @@ namespace Syrevia
                 while (true)
                 {
                     timeSinceStarted -= Time.deltaTime;
-                    float fracJourney = (float)(timeSinceStarted / timeToLoad);
+                    float fracJourney = timeSinceStarted / timeToLoad;
                     if (fracJourney < 0)
                     {
                         fracJourney = 0;
@@ -436,28 +436,28 @@ namespace Syrevia
             switch (paType)
             {
                 case PlayerAffectType.NOTHING:
-                    imgSelfMessage.GetComponent<Image>().enabled = false;
+                    imgSelfMessage.enabled = false;
                     text.font = Resources.Load<Font>("Fonts/SilverFont");
                     text.fontSize = 30;
                     text.color = new Color32(171, 252, 255, 255);
                     break;
                 case PlayerAffectType.WIN:
-                    imgSelfMessage.GetComponent<Image>().enabled = true;
-                    imgSelfMessage.GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("Sprites/Effect/phao_hoa"));
+                    imgSelfMessage.enabled = true;
+                    imgSelfMessage.sprite = Resources.Load<Sprite>("Sprites/Effect/phao_hoa");
                     text.font = Resources.Load<Font>("Fonts/GoldenFont");
                     text.fontSize = 30;
                     text.color = Color.white;
                     break;
                 case PlayerAffectType.LOSE:
-                    imgSelfMessage.GetComponent<Image>().enabled = true;
-                    imgSelfMessage.GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("Sprites/Effect/may_mua"));
+                    imgSelfMessage.enabled = true;
+                    imgSelfMessage.sprite = Resources.Load<Sprite>("Sprites/Effect/may_mua");
                     text.font = Resources.Load<Font>("Fonts/SilverFont");
                     text.fontSize = 30;
                     text.color = new Color32(171, 252, 255, 255);
                     break;
                 case PlayerAffectType.EARN_CASH:
-                    imgSelfMessage.GetComponent<Image>().enabled = true;
-                    imgSelfMessage.GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("Sprites/Effect/nang"));
+                    imgSelfMessage.enabled = true;
+                    imgSelfMessage.sprite = Resources.Load<Sprite>("Sprites/Effect/nang");
                     text.font = Resources.Load<Font>("Fonts/GoldenFont");
                     text.fontSize = 30;
                     text.color = Color.white;
