@@ -37,15 +37,6 @@ public class QuayMienPhi : MonoBehaviour
         CountWin = new List<int>();
         typeWin = new List<int>();
         arr = new int[3, 5];
-        string test = " ";
-        string test1 = " ";
-        string test2 = " ";
-        for (int i = 0; i < CountWin.Count; i++)
-        {
-            test = test + CountWin[i] + " ";
-            test1 = test1 + typeWin[i] + " ";
-            test2 = test2 + LineID[i] + " ";
-        }
     }
 
 
@@ -58,15 +49,12 @@ public class QuayMienPhi : MonoBehaviour
         typeWin.Clear();
 
         arr = this.TryRandom();
-        string s = " ";
         int index = 0;
         for (int i = 0; i < 3; i++)
         {
             for (int j = 0; j < 5; j++)
             {
                 this.result[index] = arr[i, j];
-
-                s = s + result[index] + " ";
                 index++;
             }
         }
@@ -74,14 +62,14 @@ public class QuayMienPhi : MonoBehaviour
         demSoLuotDaovang++;
         demSoLuotJP++;
         CheckLine(line);
-        var cash = CashWin(10000);
+        CashWin(10000);
         LineID.Clear();
         CountWin.Clear();
         typeWin.Clear();
 
         if (demSoLuotJP > 15 && !demJackpot)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 20), 0);
+            SetLineBigWin(UnityEngine.Random.Range(0, Constant.LineMaker.Length), 0);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demJackpot = false;
             demSoLuotJP = 0;
@@ -89,14 +77,14 @@ public class QuayMienPhi : MonoBehaviour
 
         if (demSoLuotDaovang > 8 && !checkdaovang)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 20), 1);
+            SetLineBigWin(UnityEngine.Random.Range(0, Constant.LineMaker.Length), 1);
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             checkdaovang = false;
             demSoLuotDaovang = 0;
         }
         if (demSoLuotQuay > 6)
         {
-            SetLineBigWin(UnityEngine.Random.Range(0, 20), UnityEngine.Random.Range(2, 5));
+            SetLineBigWin(UnityEngine.Random.Range(0, Constant.LineMaker.Length), UnityEngine.Random.Range(2, 5));
             Debug.Log("winnnnnnnnnnnnnnnnnnnnnnnnn");
             demSoLuotQuay = 0;
         }
@@ -115,16 +103,10 @@ public class QuayMienPhi : MonoBehaviour
             {
                 listTemp.Add(ELEMENT_LIST[j][zz]);
             }
-            string test = System.String.Empty;
-            for (int z = 0; z < listTemp.Count; z++)
-            {
-                test = test + listTemp[z] + " - ";
-            }
-
             for (int i = 0; i < 3; i++)
             {
                 int z = Random.Range(0, listTemp.Count);
-                result[i, j] = (int)listTemp[z];
+                result[i, j] = listTemp[z];
                 listTemp.RemoveAt(z);
             }
         }
