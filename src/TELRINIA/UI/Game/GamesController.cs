@@ -29,7 +29,7 @@ namespace TELRINIA.UI.Game
         public GameObject Login;
         private SmartFox sfs ;
         private int retryLoginCount;
-        private int cout;
+        private int count;
 
         public Sprite[] ListImgJackpot;
         //Tai xiu
@@ -169,7 +169,7 @@ namespace TELRINIA.UI.Game
         /// </summary>
         public void LogoutClick()
         {
-            if(cout % 2 == 0)
+            if(count % 2 == 0)
             {
                 ModalDialogInstance.Instance.Show("THÔNG BÁO", "Bạn muốn đăng xuất tài khoản?", "HỦY BỎ", null, "ĐỒNG Ý", () =>
                 {
@@ -187,7 +187,7 @@ namespace TELRINIA.UI.Game
                 });
             }
             else
-                cout++;
+                count++;
             
 
         }
@@ -384,7 +384,7 @@ namespace TELRINIA.UI.Game
                         {
                             if (StaticData.jackpotEvent.Length > 0)
                             {
-                                SetIemHu(time);
+                                SetItemHu(time);
                             }
                         }
                         break;
@@ -525,7 +525,6 @@ namespace TELRINIA.UI.Game
 
             sfs.Send(new ExtensionRequest("UPDATE_USER_VAR_FROM_CACHE", userParam));
 
-            User sender = (User)evt.Params["user"];
             ISFSObject param = (ISFSObject)evt.Params["data"];
 
             //  Store Game Configs
@@ -538,20 +537,20 @@ namespace TELRINIA.UI.Game
                 {
                     if (gameConfig.active)
                     {
-                        GameObject goIcom = Instantiate(Resources.Load<GameObject>("Prefaps/Game/GameIcon"));
-                        GameIcon icon = goIcom.GetComponent<GameIcon>();
+                        GameObject goIcon = Instantiate(Resources.Load<GameObject>("Prefaps/Game/GameIcon"));
+                        GameIcon icon = goIcon.GetComponent<GameIcon>();
                         icon.url = gameConfig.url;
                         icon.Config = gameConfig;
                         icon.setTextHu(0, 0, 0);
-                        goIcom.transform.SetParent(PanelGameList);
-                        goIcom.transform.localScale = new Vector3(1, 1, 1);
-                        goIcom.transform.localPosition = new Vector3(0, 0, 0);
+                        goIcon.transform.SetParent(PanelGameList);
+                        goIcon.transform.localScale = new Vector3(1, 1, 1);
+                        goIcon.transform.localPosition = new Vector3(0, 0, 0);
 
                     }
                 }
                 //TaiXiu
-                GameObject goIcom1 = Instantiate(Resources.Load<GameObject>("Prefaps/Game/GameIcon"));
-                TaiXiuIcon = goIcom1.GetComponent<GameIcon>();
+                GameObject goTaiXiuIcon = Instantiate(Resources.Load<GameObject>("Prefaps/Game/GameIcon"));
+                TaiXiuIcon = goTaiXiuIcon.GetComponent<GameIcon>();
                 GameConfig configTaiXiu = new GameConfig();
                 configTaiXiu.SetValue("TaiXiu", string.Empty, string.Empty, string.Empty, true, false);
                 TaiXiuIcon.Config = configTaiXiu;
@@ -565,7 +564,7 @@ namespace TELRINIA.UI.Game
                 BaseUserInfo info = JsonUtility.FromJson<BaseUserInfo>(jsonUserData);
                 Debug.Log("user : " + info);
                 StaticData.baseUser = info;
-                StartCoroutine(FindAvata(info));
+                StartCoroutine(FindAvatar(info));
             }
             if (param.ContainsKey(Params.JSON_DATA_BROAD_CAST_MSG) && !StaticData.APP_IN_REVIEW)
             {
@@ -631,10 +630,10 @@ namespace TELRINIA.UI.Game
             {
                 Debug.Log(StaticData.eventInfo.Length);
                 EventInfo eventInfo = StaticData.eventInfo[i];
-                GameObject goIcom = Instantiate(HUDCanvas.Instance.BtnAds, this.transform, false);
-                goIcom.transform.SetParent(HUDCanvas.Instance.ListAds, false);
-                goIcom.GetComponent<LoadImgEvent>().SetImgAdsByUrl(eventInfo.image);
-                goIcom.GetComponent<LoadImgEvent>().SetEvent(eventInfo.title, eventInfo.content, eventInfo.eventType, eventInfo.url, eventInfo.priority);
+                GameObject goAds = Instantiate(HUDCanvas.Instance.BtnAds, this.transform, false);
+                goAds.transform.SetParent(HUDCanvas.Instance.ListAds, false);
+                goAds.GetComponent<LoadImgEvent>().SetImgAdsByUrl(eventInfo.image);
+                goAds.GetComponent<LoadImgEvent>().SetEvent(eventInfo.title, eventInfo.content, eventInfo.eventType, eventInfo.url, eventInfo.priority);
             }
             HUDCanvas.Instance.posAdsX = HUDCanvas.Instance.ListAds.gameObject.GetComponent<RectTransform>().localPosition.x;
             HUDCanvas.Instance.ListAds.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f);
@@ -654,11 +653,11 @@ namespace TELRINIA.UI.Game
                 }
                 for (int i = 0; i < HUDCanvas.Instance.ListAds.childCount; i++)
                 {
-                    GameObject goIcom = Instantiate(HUDCanvas.Instance.dot, this.transform.position, Quaternion.identity);
-                    goIcom.transform.SetParent(HUDCanvas.Instance.scrollDot, false);
+                    GameObject goDot = Instantiate(HUDCanvas.Instance.dot, this.transform.position, Quaternion.identity);
+                    goDot.transform.SetParent(HUDCanvas.Instance.scrollDot, false);
                     if (i == 0)
                     {
-                        goIcom.GetComponent<Image>().sprite = HUDCanvas.Instance.dot2;
+                        goDot.GetComponent<Image>().sprite = HUDCanvas.Instance.dot2;
                     }
                 }
                 Debug.Log("HUDCanvas.Instance.scrollDot " + HUDCanvas.Instance.scrollDot.childCount);
@@ -801,14 +800,14 @@ namespace TELRINIA.UI.Game
                 int target = int.Parse(jsonObject["target"].ToString());
                 int repeat = int.Parse(jsonObject["repeat"].ToString());
 
-                LifeCycle lifeCycleTemp;
+                LifeCycle lifeCycle;
                 if (repeat > 0)
                 {
-                    lifeCycleTemp = LifeCycle.Loop;
+                    lifeCycle = LifeCycle.Loop;
                 }
                 else
                 {
-                    lifeCycleTemp = LifeCycle.Forever;
+                    lifeCycle = LifeCycle.Forever;
                 }
 
                 if (target == 2)
@@ -823,13 +822,13 @@ namespace TELRINIA.UI.Game
                 
                 string eventId = jsonObject["eventId"] != null ? jsonObject["eventId"].ToString() : string.Empty;
 
-                BroadcastType typeTemp = BroadcastType.Normal;
+                BroadcastType broadcastType = BroadcastType.Normal;
                 if(eventId != string.Empty)
                 {
-                    typeTemp = BroadcastType.Event;
+                    broadcastType = BroadcastType.Event;
                 }
                 int priority = int.Parse(jsonObject["priority"].ToString());
-                TextRunnerLoop.Instance.AddBroadCast(msg, lifeCycleTemp, typeTemp, (BroadcastPriority)priority, eventId, repeat);
+                TextRunnerLoop.Instance.AddBroadCast(msg, lifeCycle, broadcastType, (BroadcastPriority)priority, eventId, repeat);
             }
         }
         public void btnDoiThuong_Onclick()
@@ -850,7 +849,7 @@ namespace TELRINIA.UI.Game
         /// </summary>
         /// <param name="user"></param>
         /// <returns></returns>
-        private IEnumerator FindAvata(BaseUserInfo user)
+        private IEnumerator FindAvatar(BaseUserInfo user)
         {
             while (true)
             {
@@ -1028,10 +1027,8 @@ namespace TELRINIA.UI.Game
 
         private DateTime ConvertToDateTime(double ts)
         {
-            DateTime dt;
             DateTime dtDateTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-            dt = dtDateTime.AddMilliseconds(ts).ToLocalTime();
-            return dt;
+            return dtDateTime.AddMilliseconds(ts).ToLocalTime();
         }
         private long ConvertToTimestamp(DateTime value)
         {
@@ -1046,7 +1043,7 @@ namespace TELRINIA.UI.Game
             HUDCanvas.Instance.napTienDialog.GetComponent<SelectType>().Card.gameObject.SetActive(false);
         }
 
-        void DisabeSms()
+        void DisableSms()
         {
             HUDCanvas.Instance.napTienDialog.GetComponent<SelectType>().SMSSendMess.SetActive(false);
             HUDCanvas.Instance.napTienDialog.GetComponent<SelectType>().Visa.gameObject.SetActive(false);
@@ -1116,7 +1113,7 @@ namespace TELRINIA.UI.Game
                     go.gameObject.SetActive(false);
                 }
                 DisableNapthe();
-                DisabeSms();
+                DisableSms();
 
                 if (StaticData.IAP_ENABLE)
                 {
@@ -1140,7 +1137,7 @@ namespace TELRINIA.UI.Game
                 {
                     HUDCanvas.Instance.napTienDialog.GetComponent<SelectType>().Visa.gameObject.SetActive(true);
                 }
-                else DisabeSms();
+                else DisableSms();
                 CheckEnableDoiThuong();
             }
         }
@@ -1185,8 +1182,8 @@ namespace TELRINIA.UI.Game
         public void Event_Onclick(string txtContent)
         {
             HUDCanvas.Instance.EventContenPanal.SetActive(true);
-            LoadEventContent txt = HUDCanvas.Instance.EventContenPanal.gameObject.GetComponent<LoadEventContent>();
-            txt.txtContent.text = txtContent;
+            LoadEventContent eventContent = HUDCanvas.Instance.EventContenPanal.gameObject.GetComponent<LoadEventContent>();
+            eventContent.txtContent.text = txtContent;
         }
 
         public void GetStatea()
@@ -1203,7 +1200,7 @@ namespace TELRINIA.UI.Game
             sfs.Send(new ExtensionRequest("VQMM_GET_STATE", paramPass));
         }
 
-        void SetIemHu(double _timeSever)
+        void SetItemHu(double timeServer)
         {
             StaticData.checkJackpotEvent[0] = new int[3];
             StaticData.checkJackpotEvent[1] = new int[3];
@@ -1224,13 +1221,13 @@ namespace TELRINIA.UI.Game
             }
             for (int i = 0; i < StaticData.jackpotEvent.Length; i++)
             {
-                JackpotEventInfo jackpotEventInfoTemp = StaticData.jackpotEvent[i];
-                if (_timeSever >= StaticData.jackpotEvent[i].startTime && _timeSever <= StaticData.jackpotEvent[i].endTime)
+                JackpotEventInfo jackpotEventInfo = StaticData.jackpotEvent[i];
+                if (timeServer >= StaticData.jackpotEvent[i].startTime && timeServer <= StaticData.jackpotEvent[i].endTime)
                 {
-                    if (jackpotEventInfoTemp.roomName == "Diamond")
+                    if (jackpotEventInfo.roomName == "Diamond")
                     {
                         int j = 0; 
-                        switch ((int)jackpotEventInfoTemp.betCoin)
+                        switch ((int)jackpotEventInfo.betCoin)
                         {
                             case 100:
                                 foreach (Transform child in PanelGameList)
@@ -1241,9 +1238,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 0)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[0].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[0][0] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[0][0] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1257,9 +1254,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 0)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[1].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[0][1] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[0][1] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1273,9 +1270,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 0)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[2].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[0][2] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[0][2] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1283,10 +1280,10 @@ namespace TELRINIA.UI.Game
                         }
                         
                     }
-                    else if (jackpotEventInfoTemp.roomName == "HoaQua")
+                    else if (jackpotEventInfo.roomName == "HoaQua")
                     {
                         int j = 0;
-                        switch ((int)jackpotEventInfoTemp.betCoin)
+                        switch ((int)jackpotEventInfo.betCoin)
                         {
                             case 100:
                                 foreach (Transform child in PanelGameList)
@@ -1297,9 +1294,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 1)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[0].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[1][0] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[1][0] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1313,9 +1310,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 1)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[1].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[1][1] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[1][1] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1329,19 +1326,19 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 1)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[2].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[1][2] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[1][2] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
                                 break;
                         }
                     }
-                    else if (jackpotEventInfoTemp.roomName == "AiCap")
+                    else if (jackpotEventInfo.roomName == "AiCap")
                     {
                         int j = 0;
-                        switch ((int)jackpotEventInfoTemp.betCoin)
+                        switch ((int)jackpotEventInfo.betCoin)
                         {
                             case 100:
                                 foreach (Transform child in PanelGameList)
@@ -1352,9 +1349,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 2)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[0].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[2][0] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[2][0] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1368,9 +1365,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 2)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[1].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[2][1] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[2][1] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
@@ -1384,9 +1381,9 @@ namespace TELRINIA.UI.Game
                                     }
                                     if (j == 2)
                                     {
-                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfoTemp.value - 2];
+                                        child.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[jackpotEventInfo.value - 2];
                                         child.gameObject.GetComponent<GameIcon>().imgJackPot[2].gameObject.SetActive(true);
-                                        StaticData.checkJackpotEvent[2][2] = (int)jackpotEventInfoTemp.value;
+                                        StaticData.checkJackpotEvent[2][2] = jackpotEventInfo.value;
                                     }
                                     j++;
                                 }
