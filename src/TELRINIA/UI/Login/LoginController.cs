@@ -197,7 +197,7 @@ namespace TELRINIA.UI.Login
             }
 
             //khóa nút đăng ký
-            btnRegist.GetComponent<Button>().interactable = false;
+            btnRegist.interactable = false;
 
             string uname = txtUserNameRegist.text.Trim();
             string pass = Util.CalculateMD5Hash(txtPasswordRegist.text);
@@ -219,7 +219,7 @@ namespace TELRINIA.UI.Login
                 JsonUtility.ToJson(user), sign, (UnityWebRequest www) =>
                 {
                     //mở khóa nút đăng ký
-                    btnRegist.GetComponent<Button>().interactable = true;
+                    btnRegist.interactable = true;
 
                     if (www.error == null || www.error == string.Empty)
                     {
@@ -261,7 +261,7 @@ namespace TELRINIA.UI.Login
             }
 
             //khóa nút đăng nhập
-            btnLogin.GetComponent<Button>().interactable = false;
+            btnLogin.interactable = false;
 
 
             string uname = txtUserNameLogin.text.Trim();
@@ -283,7 +283,7 @@ namespace TELRINIA.UI.Login
                 JsonUtility.ToJson(user), sign, (UnityWebRequest www) =>
                 {
                     //mở khóa nút đăng nhập
-                    btnLogin.GetComponent<Button>().interactable = true;
+                    btnLogin.interactable = true;
                     ModalLoading.Hide();
 
                     if (www.error == null || www.error == string.Empty)
@@ -331,19 +331,6 @@ namespace TELRINIA.UI.Login
         {
             if (showRegister)   //đang hiển thị form đăng nhập, show form đăng ký
             {
-                Action<Transform, float> panelHolderTextFader = (gobj, dt) =>
-                {
-                    Text txtField = gobj.GetComponent<Text>();
-                    Color col = txtField.color;
-                    float alpha = col.a;
-                    alpha -= dt;
-                    if (alpha < 0.0f)
-                        alpha = 0.0f;
-
-                    col.a = alpha;
-                    txtField.color = col;
-                };
-
                 panelRegister.transform.position = new Vector3(120f, panelLogin.transform.position.y, 0f);
                 panelLogin.gameObject.SetActive(false);
                 panelRegister.gameObject.SetActive(true);
@@ -357,19 +344,6 @@ namespace TELRINIA.UI.Login
             }
             else   //đang hiển thị form đăng ký, show form đăng nhập
             {
-                Action<Transform, float> panelHolderTextFader = (gobj, dt) =>
-                {
-                    Text txtField = gobj.GetComponent<Text>();
-                    Color col = txtField.color;
-                    float alpha = col.a;
-                    alpha += dt;
-                    if (alpha > 1.0f)
-                        alpha = 1.0f;
-
-                    col.a = alpha;
-                    txtField.color = col;
-                };
-
                 GoKitLite.instance.positionTo(panelRegister.transform, 0.5f, new Vector3(20f, panelLogin.transform.position.y, 0))
                     .setCompletionHandler((t) =>
                     {
@@ -459,7 +433,7 @@ namespace TELRINIA.UI.Login
 
             TELRINIA.Utility.StaticData.user.gameHost = Config.SFS_DEFAULT_HOST;
             TELRINIA.Utility.StaticData.user.gamePort = Config.SFS_DEFAULT_TCP_PORT.ToString();
-            TELRINIA.Utility.StaticData.user.gameZone = "InitZone";
+            TELRINIA.Utility.StaticData.user.gameZone = Config.SFS_INIT_ZONE;
 
             if (user.gameRoomId > 0 && !string.IsNullOrEmpty(user.gameZone))
             {
@@ -501,7 +475,7 @@ namespace TELRINIA.UI.Login
 
         public void btnLoginFacebook()
         {
-            btnFaceBook.GetComponent<Button>().interactable = false;
+            btnFaceBook.interactable = false;
             var perms = new List<string>() { "public_profile", "email", "user_friends" };
 
             FB.LogInWithReadPermissions(perms, AuthCallBack);
@@ -530,7 +504,7 @@ namespace TELRINIA.UI.Login
                     ModalDialogInstance.Init().Show("LỖI ĐĂNG NHẬP", "Đăng nhập facebook thất bại. Vui lòng thử lại!");
                 }
             }
-            btnFaceBook.GetComponent<Button>().interactable = true;
+            btnFaceBook.interactable = true;
         }
 
         void GetFacebookUserInfo()
@@ -552,7 +526,7 @@ namespace TELRINIA.UI.Login
             }
             else
             {
-                socialDisplayName = txtnameFB.text.ToString();
+                socialDisplayName = txtnameFB.text;
                 changeFBname = true;
                 if (fbResult != null)
                 {
@@ -583,8 +557,8 @@ namespace TELRINIA.UI.Login
 
                 //Lấy link hình
                 Dictionary<string, object> dataPicture = (Dictionary<string, object>)result.ResultDictionary["picture"];
-                Dictionary<string, object> isSilhouette = (Dictionary<string, object>)dataPicture["data"];
-                fbAvatar = (string)isSilhouette["url"];
+                Dictionary<string, object> pictureData = (Dictionary<string, object>)dataPicture["data"];
+                fbAvatar = (string)pictureData["url"];
 
                 Debug.Log(socialUserId + "-" + socialDisplayName + "-" + fbAvatar);
                 Debug.Log(socialDisplayName);
@@ -700,7 +674,7 @@ namespace TELRINIA.UI.Login
                 JsonUtility.ToJson(user), sign, (UnityWebRequest www) =>
                 {
                     //mở khóa nút đăng nhập
-                    btnLogin.GetComponent<Button>().interactable = true;
+                    btnLogin.interactable = true;
 
                     if (www.error == null || www.error == string.Empty)
                     {
