@@ -48,7 +48,7 @@ public class TrungPhatLoc : MonoBehaviour
     //
     private double Win_Cash;
     private double Jackpot_cash;
-    private int[] arresult;
+    private int[] arrResult;
     private int[] lineResult;
     private IEnumerator AutoIE;
     public IEnumerator CoinRecvIE;
@@ -152,15 +152,14 @@ public class TrungPhatLoc : MonoBehaviour
     }
     private void LoadState(SFSObject pars)
     {
-        string Message1 = pars.GetUtfString("message");
+        string message = pars.GetUtfString("message");
         bool status = pars.GetBool("statusMini");
         if (!status)
         {
-            ModalDialogInstance.Init().Show(Message1);
+            ModalDialogInstance.Init().Show(message);
             return;
         }
         lsMucCuoc = pars.GetIntArray("dsMucCuoc").ToList();
-        string strDisplay = string.Empty;
         for (int i = 0; i < lsMucCuoc.Count; i++)
         {
             TrungPhatLocMucCuoc.Instance.ListText[i].text = lsMucCuoc[i].ToString();
@@ -200,12 +199,12 @@ public class TrungPhatLoc : MonoBehaviour
             SFSObject data = SFSObject.NewInstance();
             data.PutDouble("mucCuoc", TrungPhatLocMucCuoc.Instance.MucDatCuoc);
             data.PutIntArray("lines", arrLineSelect);
-            string strLinh = string.Empty;
+            string strLines = string.Empty;
             for (int i = 0; i < arrLineSelect.Length; i++)
             {
-                strLinh += "-" + arrLineSelect[i];
+                strLines += "-" + arrLineSelect[i];
             }
-            UnityEngine.Debug.Log("gửi line: " + strLinh);
+            UnityEngine.Debug.Log("gửi line: " + strLines);
             data.PutUtfString("miniGame", "slot");
             data.PutUtfString("cmd", "MINI_SLOT_QUAY");
 
@@ -219,40 +218,40 @@ public class TrungPhatLoc : MonoBehaviour
     private void ShowResult(SFSObject pars)
     {
         UnityEngine.Debug.Log("ShowPopup");
-        string Message1 = pars.GetUtfString("message");
+        string message = pars.GetUtfString("message");
         bool status = pars.GetBool("statusMini");
         if (!status)
         {
-            ModalDialogInstance.Init().Show(Message1);
+            ModalDialogInstance.Init().Show(message);
             return;
         }
         Win_Cash = pars.GetDouble("Win_Cash");
         Jackpot_cash = pars.GetDouble("Jackpot_Cash");
 
         UnityEngine.Debug.Log("Win Cash " + Win_Cash);
-        string linestr1 = string.Empty;
+        string linestr = string.Empty;
         lineResult = pars.GetIntArray("Lines_Result");
         for (int i = 0; i < lineResult.Length; i++)
         {
-            linestr1 += lineResult[i] + ",";
+            linestr += lineResult[i] + ",";
         }
-        UnityEngine.Debug.Log(linestr1);
+        UnityEngine.Debug.Log(linestr);
 
         string resultstr = string.Empty;
-        arresult = pars.GetIntArray("result");
-        for (int i = 0; i < arresult.Length; i++)
+        arrResult = pars.GetIntArray("result");
+        for (int i = 0; i < arrResult.Length; i++)
         {
-            resultstr += arresult[i] + ",";
+            resultstr += arrResult[i] + ",";
         }
         UnityEngine.Debug.Log(resultstr);
     }
     public void setResult()
     {
-        if (arresult != null)
+        if (arrResult != null)
         {
             for (int i = 0; i < 9; i++)
             {
-                ListItemResult[i].imgIcon.sprite = SpriteItem[arresult[i]];
+                ListItemResult[i].imgIcon.sprite = SpriteItem[arrResult[i]];
             }
         }
     }
@@ -427,15 +426,15 @@ public class TrungPhatLoc : MonoBehaviour
         ChonDongPanel.SetActive(true);
     }
 
-    float z, t;
+    float offsetX, offsetY;
     public void OnPointerDown(GameObject go)
     {
         isPointerDown = true;
         float x, y;
         x = Input.mousePosition.x;
         y = Input.mousePosition.y;
-        z = go.transform.position.x - x;
-        t = go.transform.position.y - y;
+        offsetX = go.transform.position.x - x;
+        offsetY = go.transform.position.y - y;
     }
     public void Panel_OnDrag(GameObject go)
     {
@@ -444,7 +443,7 @@ public class TrungPhatLoc : MonoBehaviour
             float x, y;
             x = Input.mousePosition.x;
             y = Input.mousePosition.y;
-            go.transform.position = new Vector2(x + z, y + t);
+            go.transform.position = new Vector2(x + offsetX, y + offsetY);
         }
     }
     public void Panel_OnEndDrag(GameObject go)

@@ -8,8 +8,8 @@ public class TrungPhatLocDong : MonoBehaviour
     public int dem;
     public void Dong_Click()
     {
-        Color cl_kcs = new Color(1, 1, 1, .5f);
-        Color cl_kld = new Color(1, 1, 1, 1);
+        Color colorOff = new Color(1, 1, 1, .5f);
+        Color colorOn = new Color(1, 1, 1, 1);
         if (!TrungPhatLocChonDong.Instance.CheckDonChonEmpty() && isClick)
         {
             return;
@@ -17,11 +17,11 @@ public class TrungPhatLocDong : MonoBehaviour
         isClick = !isClick;
         if (isClick)
         {
-            this.gameObject.GetComponent<Image>().color = cl_kld;
+            this.gameObject.GetComponent<Image>().color = colorOn;
         }
         else
         {
-            this.gameObject.GetComponent<Image>().color = cl_kcs;
+            this.gameObject.GetComponent<Image>().color = colorOff;
         }
     }
 }

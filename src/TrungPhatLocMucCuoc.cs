@@ -13,7 +13,7 @@ public class TrungPhatLocMucCuoc : MonoBehaviour {
 
     public static TrungPhatLocMucCuoc Instance;
 
-    TrungPhatLoc TrungPhatLoc;
+    TrungPhatLoc trungPhatLoc;
     public bool checkIsSpining;
 
     void OnEnable()
@@ -25,7 +25,7 @@ public class TrungPhatLocMucCuoc : MonoBehaviour {
 
     private void Start()
     {
-        TrungPhatLoc = FindObjectOfType<TrungPhatLoc>();
+        trungPhatLoc = FindObjectOfType<TrungPhatLoc>();
     }
 
     public void BtnMucTien(int index)
@@ -33,7 +33,7 @@ public class TrungPhatLocMucCuoc : MonoBehaviour {
         MucDatCuoc = setMucCuoc(ListText[index].text);
         Debug.Log("MucDatCuoc: " + MucDatCuoc);
 
-        TrungPhatLoc.ShowPopup(MucDatCuoc);
+        trungPhatLoc.ShowPopup(MucDatCuoc);
         checkBtnDatCuoc = false;
         SetColor();
     }
@@ -62,20 +62,20 @@ public class TrungPhatLocMucCuoc : MonoBehaviour {
 
     private double setMucCuoc(string _muccuoc)
     {
-        double a = 100;
+        double mucCuoc = 100;
         if (_muccuoc == "100")
         {
-            a = 100;
+            mucCuoc = 100;
         }
         else if (_muccuoc == "1K")
         {
-            a = 1000;
+            mucCuoc = 1000;
         }
         else if (_muccuoc == "10K")
         {
-            a = 10000;
+            mucCuoc = 10000;
         }
 
-        return a;
+        return mucCuoc;
     }
 }
