@@ -17,7 +17,6 @@ public class ItemTopUser : MonoBehaviour {
         {
             txtThang.fontSize = 50;
             txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
-            txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
         }
         txtTime.text = time;
 		txtUser.text = user;
@@ -32,7 +31,6 @@ public class ItemTopUser : MonoBehaviour {
         }
         else
         {
-            txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
             txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
         }
         txtTime.text = time;
@@ -49,7 +47,6 @@ public class ItemTopUser : MonoBehaviour {
         }
         else
         {
-            txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
             txtThang.text = Syrevia.Commons.GetFriendlyNumber(double.Parse(thang));
         }
         txtTime.text = time;

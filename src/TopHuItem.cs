@@ -12,27 +12,27 @@ public class TopHuItem : MonoBehaviour {
 		
 	}
 	
-	public void SetItemTopHu(string _txtName, double _txtMoney, int index, Sprite _spriteGame)
+	public void SetItemTopHu(string nameHu, double money, int index, Sprite spriteGame)
     {
-        txtNameHu.text = _txtName;
+        txtNameHu.text = nameHu;
         indexGame = index;
-		imgGame.sprite = _spriteGame;
+		imgGame.sprite = spriteGame;
         btnGame.onClick.AddListener(SetOnclickButton);
-		if (txtMoney.text != _txtMoney.ToString())
+		if (txtMoney.text != money.ToString())
         {
-			StartCoroutine(Syrevia.Commons.CurrencyChange(txtMoney, tempMoney, _txtMoney, 0.5f, true));
+			StartCoroutine(Syrevia.Commons.CurrencyChange(txtMoney, tempMoney, money, 0.5f, true));
         }
-		txtMoney.text = Syrevia.Commons.GetFriendlyNumber(_txtMoney);
-		tempMoney = _txtMoney;
+		txtMoney.text = Syrevia.Commons.GetFriendlyNumber(money);
+		tempMoney = money;
     }
-	public void SetMoney(double _txtMoney)
+	public void SetMoney(double money)
     {
-        if (txtMoney.text != _txtMoney.ToString())
+        if (txtMoney.text != money.ToString())
         {
-            StartCoroutine(Syrevia.Commons.CurrencyChange(txtMoney, tempMoney, _txtMoney, 0.5f, true));
+            StartCoroutine(Syrevia.Commons.CurrencyChange(txtMoney, tempMoney, money, 0.5f, true));
         }
-        txtMoney.text = Syrevia.Commons.GetFriendlyNumber(_txtMoney);
-        tempMoney = _txtMoney;
+        txtMoney.text = Syrevia.Commons.GetFriendlyNumber(money);
+        tempMoney = money;
     }
 
 	public void SetOnclickButton()

@@ -48,21 +48,21 @@ public class TopUserControler : MonoBehaviour
             if (www.error == null)
             {
                 IList jsonArray;
-                var check = (IDictionary)Json.Deserialize(www.downloadHandler.text);
-                jsonArray = (IList)check["data"];
+                var json = (IDictionary)Json.Deserialize(www.downloadHandler.text);
+                jsonArray = (IList)json["data"];
                 Debug.Log("Number Top User: " + jsonArray.Count);
                 for (int i = 0; i < jsonArray.Count; i++)
                 {
                     var solieutopuser = (IDictionary)jsonArray[i];
-                    GameObject toptokhoata = Instantiate(itemTopUser, transform.position, Quaternion.identity) as GameObject;
-                    toptokhoata.transform.SetParent(panelTopUser, false);
+                    GameObject goItem = Instantiate(itemTopUser, transform.position, Quaternion.identity);
+                    goItem.transform.SetParent(panelTopUser, false);
                     var username = solieutopuser["username"].ToString();
                     var betAmt = solieutopuser["betAmt"].ToString();
                     var roomName = solieutopuser["roomName"].ToString();
                     var wonAmt = solieutopuser["wonAmt"].ToString();
                     var jackpot = solieutopuser["isJackpot"].ToString();
-                    bool b;
-                    Boolean.TryParse(jackpot, out b);
+                    bool isJackpot;
+                    Boolean.TryParse(jackpot, out isJackpot);
                     var timeStamp = double.Parse(solieutopuser["time"].ToString());
                     Debug.Log(jackpot);
                     string STT = (i + 1).ToString();
@@ -70,11 +70,11 @@ public class TopUserControler : MonoBehaviour
                     dtDateTime = dtDateTime.AddMilliseconds(timeStamp).ToLocalTime();
                     if (gametype.Equals("MPS_TaiXiuMini"))
                     {
-                        toptokhoata.GetComponent<ItemTopUser>().setTXTopUser(STT, username, double.Parse(wonAmt));
+                        goItem.GetComponent<ItemTopUser>().setTXTopUser(STT, username, double.Parse(wonAmt));
                     }
                     else
                     {
-                        toptokhoata.GetComponent<ItemTopUser>().SetTopUser(dtDateTime.ToString("dd-MM-yy HH:mm:ss"), username, betAmt, wonAmt, b, roomName);
+                        goItem.GetComponent<ItemTopUser>().SetTopUser(dtDateTime.ToString("dd-MM-yy HH:mm:ss"), username, betAmt, wonAmt, isJackpot, roomName);
                     }
 
                 }
@@ -98,11 +98,7 @@ public class TopUserControler : MonoBehaviour
     {
         DateTime dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         dtDateTime = dtDateTime.AddMilliseconds(ts).ToLocalTime();
-
-        {
-            string dateStamp = dtDateTime.ToString("dd-MM-yyyy");
-            return dateStamp;
-        }
+        return dtDateTime.ToString("dd-MM-yyyy");
     }
 }
 #pragma warning restore 649
