@@ -144,9 +144,7 @@ public class LoadData : MonoBehaviour {
 		for (int i = 0; i < downloadList.Count; i++) {
 			string name = downloadList[i];
 			curAssetIndex++;
-			IEnumerator downloadCoroutine = GameResourcesManager.instance.loadBundle (name, OnFinish);
-			Coroutine coDownload = StartCoroutine(downloadCoroutine);
-			yield return coDownload;
+			yield return StartCoroutine (GameResourcesManager.instance.loadBundle (name, OnFinish));
 		}
 	}
 
@@ -183,7 +181,7 @@ public class LoadData : MonoBehaviour {
 			case State.Loading:
 				loadingText.text = "Kết nối...";
 				count++;
-				totalProgress = (float) count / progressFactor;
+				totalProgress = count / progressFactor;
 				loadingProgbar.fillAmount = totalProgress;
 				if (totalProgress >= 1f) {
 					isFinish = true;
@@ -225,7 +223,7 @@ public class LoadData : MonoBehaviour {
 
 		for (float t = 0f; t < 1.5f; t+=Time.deltaTime){
 			float delta = Mathf.Lerp(0f, 1f, t);
-			loadingProgbar.fillAmount = ((float) count / progressFactor) + delta;
+			loadingProgbar.fillAmount = (count / progressFactor) + delta;
 			yield return null;
 		}
 		objLoading.SetActive (false);

@@ -103,7 +103,6 @@ public class PlayerInfoController : MonoBehaviour
                     }
 
 
-                    IDictionary balances = (IDictionary)data["balances"];
                     txt_name.text = data["displayName"].ToString();
                     txt_phone.text = data["phone"].ToString();
                 }

@@ -81,7 +81,7 @@ public class SlotLobby : MonoBehaviour
         }
         else
         {
-            HUDCanvas.Instance.setVolume((0), (0), 0);
+            HUDCanvas.Instance.setVolume(0, 0, 0);
         }
     }
 
@@ -489,8 +489,7 @@ public class SlotLobby : MonoBehaviour
 
     public void Click(int index)
     {
-        var value = AutoFade.GetLevelCurentPlay();
-        AutoFade.LoadLevel(value);
+        AutoFade.LoadLevel(AutoFade.GetLevelCurentPlay());
 
         if (index == 0)
         {

@@ -124,9 +124,9 @@ public class VIPController : MonoBehaviour
                         string des2 = description[1].ToString();
                         string des3 = description[2].ToString();
 
-                        GameObject _item = (GameObject)Instantiate(Resources.Load("Prefaps/PlayerInfo/VipItem"));
-                        _item.GetComponent<ItemVip>().SetVip(des1, des2, des3, level);
-                        _item.transform.SetParent(ListItem, false);
+                        GameObject goVipItem = (GameObject)Instantiate(Resources.Load("Prefaps/PlayerInfo/VipItem"));
+                        goVipItem.GetComponent<ItemVip>().SetVip(des1, des2, des3, level);
+                        goVipItem.transform.SetParent(ListItem, false);
                     }
                 }
             }

@@ -64,7 +64,7 @@ namespace TELRINIA.Utility
 			float fadeTime = GameObject.FindGameObjectWithTag("FadeScene").GetComponent<Fading>().BeginFade(1);
 
             yield return new WaitForSeconds(fadeTime);
-            SceneManager.LoadSceneAsync((m_LevelName));
+            SceneManager.LoadSceneAsync(m_LevelName);
             m_Fading = false;
         }
 
@@ -106,7 +106,7 @@ namespace TELRINIA.Utility
             if (Fading)
                 return;
 
-            Instance.m_LevelName = (aLevelName);
+            Instance.m_LevelName = aLevelName;
             Instance.StartFade(aFadeOutTime, aFadeInTime, aColor);
         }
 
