@@ -44,8 +44,7 @@ namespace Example
         {
             GameObject go = Ui.Obj(parent, name);
             BasePlayer player = go.AddComponent<BasePlayer>();
-            GameObject avatar = Ui.Obj(go, "AvatarHolder");
-            player.imgAvatar = Ui.Add<Image>(avatar, "imgAvatar");
+            player.imgAvatar = Ui.Add<Image>(Ui.Obj(go, "AvatarHolder"), "imgAvatar");
             player.imgAvatar.gameObject.AddComponent<Button>().onClick.AddPersistentListener(player, "UserInfo_OnClick");
             Ui.Button(go, "Invite", player, "Invite_OnClick").gameObject.SetActive(false);
             GameObject nameMask = Ui.Obj(go, "NameMask");

@@ -51,8 +51,7 @@ namespace Example
             logo.AddComponent<CanvasGroup>();
             logo.AddComponent<PreLoader>();
             GameObject canvas = new GameObject("Canvas");
-            LoadData loadData = canvas.AddComponent<LoadData>();
-            loadData.initBundleName = "hudcanvas";
+            canvas.AddComponent<LoadData>().initBundleName = "hudcanvas";
         }
     }
 }
