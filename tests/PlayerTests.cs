@@ -156,7 +156,7 @@ namespace Tests
             Text text = bubble.GetComponentInChildren<Text>(true);
             var styles = new[]
             {
-                (PlayerAffectType.NOTHING, false, "SilverFont", (string)null), (PlayerAffectType.WIN, true, "GoldenFont", "phao_hoa"),
+                (PlayerAffectType.NOTHING, false, "SilverFont", null), (PlayerAffectType.WIN, true, "GoldenFont", "phao_hoa"),
                 (PlayerAffectType.LOSE, true, "SilverFont", "may_mua"), (PlayerAffectType.EARN_CASH, true, "GoldenFont", "nang")
             };
             foreach ((PlayerAffectType type, bool framed, string font, string sprite) in styles)
